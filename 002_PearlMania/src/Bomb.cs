@@ -203,7 +203,7 @@ namespace PearlMania
                 }
 
                 // explode the bomb if placed and B pressed
-                if (input.isButtonPressed(Buttons.B) && placed && !explosionActive)
+                if ((input.isButtonPressed(Buttons.B) || input.isKeyPressed(Keys.B)) && placed && !explosionActive)
                 {
                     // add warp bomb to the game
                     if (Globals.WarpComponent != null && Globals.backgroundPic != null)
@@ -481,7 +481,7 @@ namespace PearlMania
                 // Marks keep full scale and are centred on the blast spot. Alpha is cast to a
                 // byte, so values must stay within 0 to 255.
                 EngineResources.spriteBatch.Draw(GameData.scorch, bombMarks[i].Position, null,
-                    new Color(255,255,255, (byte)bombMarks[i].Alpha), 0.0f,
+                    new Color((byte)255,(byte)255,(byte)255, (byte)bombMarks[i].Alpha), 0.0f,
                      new Vector2(GameData.scorch.Width / 2, GameData.scorch.Height / 2), 1, SpriteEffects.None, 1);
             }
 
@@ -489,7 +489,7 @@ namespace PearlMania
             {
                 EngineResources.spriteBatch.Draw(
                    boom, Position, null,
-                   new Color(255, 255, 255, (byte)boomAlpha), 0.0f,
+                   new Color((byte)255, (byte)255, (byte)255, (byte)boomAlpha), 0.0f,
                    new Vector2(boom.Width / 2, boom.Height / 2), boomScale, SpriteEffects.None, 1);
             }
 
@@ -509,7 +509,7 @@ namespace PearlMania
                     new Color(255, 255, 255, 255), 0.0f,
                     new Vector2(boomAnimation.Dimentions.X / 2, boomAnimation.Dimentions.Y / 2), 1, SpriteEffects.FlipHorizontally, 1f);
                 expressionAnimation.Draw(Position,
-                    new Color(255, 255, 255, (byte)alpha), 0.0f,
+                    new Color((byte)255, (byte)255, (byte)255, (byte)alpha), 0.0f,
                     new Vector2(expressionAnimation.Dimentions.X / 2, expressionAnimation.Dimentions.Y / 2), 1, SpriteEffects.None, 1f);
             }
         }

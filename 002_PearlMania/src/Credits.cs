@@ -124,11 +124,8 @@ namespace PearlMania
             // be drawn.
             content.Unload();
             content.Dispose();
+            Globals.isCreditsOn = false;
 
-            if (_physicsThread != null)
-            {
-                _physicsThread.Abort();
-            }
             _physicsThread = null;
             GC.Collect();
         }
@@ -170,13 +167,13 @@ namespace PearlMania
                     if (Globals.PlayCreditsWhenGameComplete)
                     {
                         // After the game is complete the credits return to the title through the
-                        // loading screen; otherwise the screen simply closes and control goes back
-                        // to whatever opened it.
+                        // loading screen; otherwise they fade to black into the title, since the
+                        // screen that opened them has already left.
                         LoadingStateScreen.Load(ScreenManager, false, null, GameData.backGround2, new Vector2(-642, -362), new TitleScreen());
                     }
                     else
                     {
-                        ExitScreen();
+                        LoadingStateScreen.Load(ScreenManager, false, true, null, GameData.mainMenuBackGround, new Vector2(-642, -362), new TitleScreen());
                     }
                     Globals.soundManager.StopAllSounds();
                 }
@@ -228,16 +225,16 @@ namespace PearlMania
             float strWidth = GameData.perlFont.MeasureString(CreditNames.JayName).X;
             // The name is centred with origin X at half the string width; origin Y of 75 is in
             // unscaled font units, so at scale 0.2 it lifts the text by 15 pixels.
-            EngineResources.spriteBatch.DrawString(GameData.perlFont, CreditNames.JayName, new Vector2(pearlManager.Pearls[0]._circleBody.Position.X + 30, pearlManager.Pearls[0]._circleBody.Position.Y - 80), new Color(255, 255, 255, (byte)pearlManager.Pearls[0].ShadowAlpha), 0f, new Vector2(strWidth / 2, 75), 0.2f, SpriteEffects.None, 1);
-            EngineResources.spriteBatch.Draw(prog, new Vector2(pearlManager.Pearls[0]._circleBody.Position.X - 100, pearlManager.Pearls[0]._circleBody.Position.Y - 80), null, new Color(255, 255, 255, (byte)pearlManager.Pearls[0].ShadowAlpha), 0f, new Vector2(prog.Width / 2, prog.Height / 2), 0.6f, SpriteEffects.None, 1.0f);
+            EngineResources.spriteBatch.DrawString(GameData.perlFont, CreditNames.JayName, new Vector2(pearlManager.Pearls[0]._circleBody.Position.X + 30, pearlManager.Pearls[0]._circleBody.Position.Y - 80), new Color((byte)255, (byte)255, (byte)255, (byte)pearlManager.Pearls[0].ShadowAlpha), 0f, new Vector2(strWidth / 2, 75), 0.2f, SpriteEffects.None, 1);
+            EngineResources.spriteBatch.Draw(prog, new Vector2(pearlManager.Pearls[0]._circleBody.Position.X - 100, pearlManager.Pearls[0]._circleBody.Position.Y - 80), null, new Color((byte)255, (byte)255, (byte)255, (byte)pearlManager.Pearls[0].ShadowAlpha), 0f, new Vector2(prog.Width / 2, prog.Height / 2), 0.6f, SpriteEffects.None, 1.0f);
 
             strWidth = GameData.perlFont.MeasureString(CreditNames.OliName).X;
-            EngineResources.spriteBatch.DrawString(GameData.perlFont, CreditNames.OliName, new Vector2(pearlManager.Pearls[1]._circleBody.Position.X + 30, pearlManager.Pearls[1]._circleBody.Position.Y - 80), new Color(255, 255, 255, (byte)pearlManager.Pearls[1].ShadowAlpha), 0f, new Vector2(strWidth / 2, 75), 0.2f, SpriteEffects.None, 1);
-            EngineResources.spriteBatch.Draw(art, new Vector2(pearlManager.Pearls[1]._circleBody.Position.X - 80, pearlManager.Pearls[1]._circleBody.Position.Y - 80), null, new Color(255, 255, 255, (byte)pearlManager.Pearls[1].ShadowAlpha), 0f, new Vector2(art.Width / 2, art.Height / 2), 0.6f, SpriteEffects.None, 1.0f);
+            EngineResources.spriteBatch.DrawString(GameData.perlFont, CreditNames.OliName, new Vector2(pearlManager.Pearls[1]._circleBody.Position.X + 30, pearlManager.Pearls[1]._circleBody.Position.Y - 80), new Color((byte)255, (byte)255, (byte)255, (byte)pearlManager.Pearls[1].ShadowAlpha), 0f, new Vector2(strWidth / 2, 75), 0.2f, SpriteEffects.None, 1);
+            EngineResources.spriteBatch.Draw(art, new Vector2(pearlManager.Pearls[1]._circleBody.Position.X - 80, pearlManager.Pearls[1]._circleBody.Position.Y - 80), null, new Color((byte)255, (byte)255, (byte)255, (byte)pearlManager.Pearls[1].ShadowAlpha), 0f, new Vector2(art.Width / 2, art.Height / 2), 0.6f, SpriteEffects.None, 1.0f);
 
             strWidth = GameData.perlFont.MeasureString(CreditNames.samName).X;
-            EngineResources.spriteBatch.DrawString(GameData.perlFont, CreditNames.samName, new Vector2(pearlManager.Pearls[2]._circleBody.Position.X + 30, pearlManager.Pearls[2]._circleBody.Position.Y - 80), new Color(255, 255, 255, (byte)pearlManager.Pearls[2].ShadowAlpha), 0f, new Vector2(strWidth / 2, 75), 0.2f, SpriteEffects.None, 1);
-            EngineResources.spriteBatch.Draw(sound, new Vector2(pearlManager.Pearls[2]._circleBody.Position.X - 120, pearlManager.Pearls[2]._circleBody.Position.Y - 80), null, new Color(255, 255, 255, (byte)pearlManager.Pearls[2].ShadowAlpha), 0f, new Vector2(sound.Width / 2, sound.Height / 2), 0.6f, SpriteEffects.None, 1.0f);
+            EngineResources.spriteBatch.DrawString(GameData.perlFont, CreditNames.samName, new Vector2(pearlManager.Pearls[2]._circleBody.Position.X + 30, pearlManager.Pearls[2]._circleBody.Position.Y - 80), new Color((byte)255, (byte)255, (byte)255, (byte)pearlManager.Pearls[2].ShadowAlpha), 0f, new Vector2(strWidth / 2, 75), 0.2f, SpriteEffects.None, 1);
+            EngineResources.spriteBatch.Draw(sound, new Vector2(pearlManager.Pearls[2]._circleBody.Position.X - 120, pearlManager.Pearls[2]._circleBody.Position.Y - 80), null, new Color((byte)255, (byte)255, (byte)255, (byte)pearlManager.Pearls[2].ShadowAlpha), 0f, new Vector2(sound.Width / 2, sound.Height / 2), 0.6f, SpriteEffects.None, 1.0f);
         }
 
         /// <summary>
@@ -249,16 +246,16 @@ namespace PearlMania
             //Draw perls
             pearlManager.Draw();
             float strWidth = GameData.perlFont.MeasureString(CreditNames.JayName).X;
-            EngineResources.spriteBatch.DrawString(GameData.perlFont, CreditNames.JayName, new Vector2(pearlManager.Pearls[0]._circleBody.Position.X + 30, pearlManager.Pearls[0]._circleBody.Position.Y - 80), new Color(255, 255, 255, (byte)jayAlpha), 0f, new Vector2(strWidth / 2, 75), 0.2f, SpriteEffects.None, 1);
-            EngineResources.spriteBatch.Draw(prog, new Vector2(pearlManager.Pearls[0]._circleBody.Position.X - 100, pearlManager.Pearls[0]._circleBody.Position.Y - 80), null, new Color(255, 255, 255, (byte)jayAlpha), 0f, new Vector2(prog.Width / 2, prog.Height / 2), 0.6f, SpriteEffects.None, 1.0f);
+            EngineResources.spriteBatch.DrawString(GameData.perlFont, CreditNames.JayName, new Vector2(pearlManager.Pearls[0]._circleBody.Position.X + 30, pearlManager.Pearls[0]._circleBody.Position.Y - 80), new Color((byte)255, (byte)255, (byte)255, (byte)jayAlpha), 0f, new Vector2(strWidth / 2, 75), 0.2f, SpriteEffects.None, 1);
+            EngineResources.spriteBatch.Draw(prog, new Vector2(pearlManager.Pearls[0]._circleBody.Position.X - 100, pearlManager.Pearls[0]._circleBody.Position.Y - 80), null, new Color((byte)255, (byte)255, (byte)255, (byte)jayAlpha), 0f, new Vector2(prog.Width / 2, prog.Height / 2), 0.6f, SpriteEffects.None, 1.0f);
 
             strWidth = GameData.perlFont.MeasureString(CreditNames.OliName).X;
-            EngineResources.spriteBatch.DrawString(GameData.perlFont, CreditNames.OliName, new Vector2(pearlManager.Pearls[1]._circleBody.Position.X + 30, pearlManager.Pearls[1]._circleBody.Position.Y - 80), new Color(255, 255, 255, (byte)oliAlpha), 0f, new Vector2(strWidth / 2, 75), 0.2f, SpriteEffects.None, 1);
-            EngineResources.spriteBatch.Draw(art, new Vector2(pearlManager.Pearls[1]._circleBody.Position.X - 80, pearlManager.Pearls[1]._circleBody.Position.Y - 80), null, new Color(255, 255, 255, (byte)oliAlpha), 0f, new Vector2(art.Width / 2, art.Height / 2), 0.6f, SpriteEffects.None, 1.0f);
+            EngineResources.spriteBatch.DrawString(GameData.perlFont, CreditNames.OliName, new Vector2(pearlManager.Pearls[1]._circleBody.Position.X + 30, pearlManager.Pearls[1]._circleBody.Position.Y - 80), new Color((byte)255, (byte)255, (byte)255, (byte)oliAlpha), 0f, new Vector2(strWidth / 2, 75), 0.2f, SpriteEffects.None, 1);
+            EngineResources.spriteBatch.Draw(art, new Vector2(pearlManager.Pearls[1]._circleBody.Position.X - 80, pearlManager.Pearls[1]._circleBody.Position.Y - 80), null, new Color((byte)255, (byte)255, (byte)255, (byte)oliAlpha), 0f, new Vector2(art.Width / 2, art.Height / 2), 0.6f, SpriteEffects.None, 1.0f);
 
             strWidth = GameData.perlFont.MeasureString(CreditNames.samName).X;
-            EngineResources.spriteBatch.DrawString(GameData.perlFont, CreditNames.samName, new Vector2(pearlManager.Pearls[2]._circleBody.Position.X + 30, pearlManager.Pearls[2]._circleBody.Position.Y - 80), new Color(255, 255, 255, (byte)samAlpha), 0f, new Vector2(strWidth / 2, 75), 0.2f, SpriteEffects.None, 1);
-            EngineResources.spriteBatch.Draw(sound, new Vector2(pearlManager.Pearls[2]._circleBody.Position.X - 120, pearlManager.Pearls[2]._circleBody.Position.Y - 80), null, new Color(255, 255, 255, (byte)samAlpha), 0f, new Vector2(sound.Width / 2, sound.Height / 2), 0.6f, SpriteEffects.None, 1.0f);
+            EngineResources.spriteBatch.DrawString(GameData.perlFont, CreditNames.samName, new Vector2(pearlManager.Pearls[2]._circleBody.Position.X + 30, pearlManager.Pearls[2]._circleBody.Position.Y - 80), new Color((byte)255, (byte)255, (byte)255, (byte)samAlpha), 0f, new Vector2(strWidth / 2, 75), 0.2f, SpriteEffects.None, 1);
+            EngineResources.spriteBatch.Draw(sound, new Vector2(pearlManager.Pearls[2]._circleBody.Position.X - 120, pearlManager.Pearls[2]._circleBody.Position.Y - 80), null, new Color((byte)255, (byte)255, (byte)255, (byte)samAlpha), 0f, new Vector2(sound.Width / 2, sound.Height / 2), 0.6f, SpriteEffects.None, 1.0f);
 
             EngineResources.spriteBatch.End();
 

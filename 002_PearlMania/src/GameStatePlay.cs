@@ -144,8 +144,8 @@ namespace PearlMania
                     SplashEngine.EngineResources.graphicsManager.GraphicsDevice,
                     SplashEngine.EngineResources.graphicsManager.GraphicsDevice.Viewport.Width,
                     SplashEngine.EngineResources.graphicsManager.GraphicsDevice.Viewport.Height,
-                    1,
-                    SurfaceFormat.Color
+                    false,
+                    SurfaceFormat.Color, DepthFormat.None
                 );
         }
 
@@ -227,7 +227,7 @@ namespace PearlMania
         public override void Draw(GameTime gameTime)
         {
             // Colour bytes are clamped, so the blue value 277 is taken as 255.
-            SplashEngine.EngineResources.graphicsManager.GraphicsDevice.Clear(new Color(179, 198, 277, 255));
+            SplashEngine.EngineResources.graphicsManager.GraphicsDevice.Clear(new Color(179f, 198f, 277f, 255f));
 
             Globals.WarpComponent.RenderDisplacement();
 

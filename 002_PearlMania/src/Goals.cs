@@ -212,7 +212,7 @@ namespace PearlMania
                          GameData.GetGoalTexture((ObjectType)objType), //texture to draw
                          Position, //position to draw texture
                          null, //source rectangle
-                         new Color(255, 255, 255, (byte)goalAlpha), //alpha
+                         new Color((byte)255, (byte)255, (byte)255, (byte)goalAlpha), //alpha
                          MathHelper.ToRadians(rotation), //rotaion
                          new Vector2(GameData.GetGoalTexture((ObjectType)objType).Width / 2, GameData.GetGoalTexture((ObjectType)objType).Height / 2), //center origin
                          1, //scale
@@ -227,7 +227,7 @@ namespace PearlMania
                          GameData.wrong_colour, //texture to draw
                          Position, //position to draw texture
                          null, //source rectangle
-                         new Color(255, 255, 255, (byte)goalAlpha), //alpha
+                         new Color((byte)255, (byte)255, (byte)255, (byte)goalAlpha), //alpha
                          MathHelper.ToRadians(rotation), //rotaion
                          new Vector2(GameData.GetGoalTexture((ObjectType)objType).Width / 2, GameData.GetGoalTexture((ObjectType)objType).Height / 2), //center origin
                          1, //scale

@@ -72,7 +72,7 @@ namespace PearlMania
             // other object kinds are left as they were.
             for (int i = 0; i < levelObjects.Count; i++)
             {
-                if (levelObjects[i].ObjType >= (int)ObjectType.WConvex && levelObjects[i].ObjType <= (int)ObjectType.WVCylindrical)
+                if (levelObjects[i].ObjType >= (int)ObjectType.wall_S && levelObjects[i].ObjType <= (int)ObjectType.wall_ultrabounce_L)
                 {
                     levelObjects[i].Initialize(player);
                 }
@@ -119,16 +119,15 @@ namespace PearlMania
             // Walks backwards so RemoveAt does not shift entries that have not been visited yet.
             for (int i = levelObjects.Count - 1; i >= 0; i--)
             {
-                // Pearl types sit in the contiguous range Pearl..LightningPearl; CruisePitcher is
+                // Pearl types sit in the contiguous range greenPearl..bluePearl; reversePearl is
                 // also counted as a pearl.
-                if (((levelObjects[i].ObjType >= (int)ObjectType.Pearl && levelObjects[i].ObjType <= (int)ObjectType.LightningPearl) || levelObjects[i].ObjType == (int)ObjectType.CruisePitcher))
+                if (((levelObjects[i].ObjType >= (int)ObjectType.greenPearl && levelObjects[i].ObjType <= (int)ObjectType.bluePearl) || levelObjects[i].ObjType == (int)ObjectType.reversePearl))
 			    {
                     pearlManager.ActivatePearl(levelObjects[i]);
                     Globals.NumberOfPerls++;
                     levelObjects.RemoveAt(i);
 			    }
             }
-            objList.Clear();
             objList = null;
             // Only this overload records the starting pearl count, which the win check compares
             // against the scored count.
@@ -142,14 +141,13 @@ namespace PearlMania
             Globals.NumberOfPerls = 0;
             for (int i = levelObjects.Count - 1; i >= 0; i--)
             {
-                if (((levelObjects[i].ObjType >= (int)ObjectType.Pearl && levelObjects[i].ObjType <= (int)ObjectType.LightningPearl) || levelObjects[i].ObjType == (int)ObjectType.CruisePitcher))
+                if (((levelObjects[i].ObjType >= (int)ObjectType.greenPearl && levelObjects[i].ObjType <= (int)ObjectType.bluePearl) || levelObjects[i].ObjType == (int)ObjectType.reversePearl))
                 {
                     pearlManager.ActivatePearl(levelObjects[i]);
                     Globals.NumberOfPerls++;
                     levelObjects.RemoveAt(i);
                 }
             }
-            objList.Clear();
             objList = null;
         }
 
@@ -160,14 +158,13 @@ namespace PearlMania
             Globals.NumberOfPerls = 0;
             for (int i = levelObjects.Count - 1; i >= 0; i--)
             {
-                if (((levelObjects[i].ObjType >= (int)ObjectType.Pearl && levelObjects[i].ObjType <= (int)ObjectType.LightningPearl) || levelObjects[i].ObjType == (int)ObjectType.CruisePitcher))
+                if (((levelObjects[i].ObjType >= (int)ObjectType.greenPearl && levelObjects[i].ObjType <= (int)ObjectType.bluePearl) || levelObjects[i].ObjType == (int)ObjectType.reversePearl))
                 {
                     pearlManager.ActivatePearl(levelObjects[i]);
                     Globals.NumberOfPerls++;
                     levelObjects.RemoveAt(i);
                 }
             }
-            objList.Clear();
             objList = null;
         }
 
@@ -180,7 +177,7 @@ namespace PearlMania
             levelObjects = objList.ConvertAll<LevelObject>(new Converter<Obj, LevelObject>(ObjToLevelObject));
             for (int i = levelObjects.Count - 1; i >= 0; i--)
             {
-                if (((levelObjects[i].ObjType >= (int)ObjectType.Pearl && levelObjects[i].ObjType <= (int)ObjectType.LightningPearl) || levelObjects[i].ObjType == (int)ObjectType.CruisePitcher))
+                if (((levelObjects[i].ObjType >= (int)ObjectType.greenPearl && levelObjects[i].ObjType <= (int)ObjectType.bluePearl) || levelObjects[i].ObjType == (int)ObjectType.reversePearl))
                 {
 
                     pearlManager.ActivatePearl(levelObjects[i]);
@@ -196,20 +193,20 @@ namespace PearlMania
         private LevelObject ObjToLevelObject(Obj obj)
         {
             LevelObject levelObject;
-            if (obj.ObjType >= (int)ObjectType.WConvex && obj.ObjType <= (int)ObjectType.WVCylindrical)
+            if (obj.ObjType >= (int)ObjectType.wall_S && obj.ObjType <= (int)ObjectType.wall_ultrabounce_L)
             {
                 // Walls receive the live pearl list so they see pearls added later.
                 levelObject = new Wall(pearlManager.Pearls);
             }
-            else if (obj.ObjType >= (int)ObjectType.WHDiagCylindrical && obj.ObjType <= (int)ObjectType.WThreeSidedYellowForthQuad)
+            else if (obj.ObjType >= (int)ObjectType.wall_round_S && obj.ObjType <= (int)ObjectType.wall_ultrabounce_round_L)
             {
                 levelObject = new RoundWall();
             }
-            else if (obj.ObjType >= (int)ObjectType.StraitGoal && obj.ObjType <= (int)ObjectType.DiamondGoal)
+            else if (obj.ObjType >= (int)ObjectType.greenFinish && obj.ObjType <= (int)ObjectType.blueFinish)
             {
                 levelObject = new Goals();
             }
-            else if (obj.ObjType == (int)ObjectType.GravityWall)
+            else if (obj.ObjType == (int)ObjectType.gravityWell)
             {
                 levelObject = new GravityWall(this);
             }

@@ -7,12 +7,10 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using FarseerPhysics.Dynamics;
 
 using Microsoft.Xna.Framework.Storage;
 using SplashEngine;
 using Microsoft.Xna.Framework.Audio;
-using GUI;
 using Microsoft.Xna.Framework.GamerServices;
 using SaveDataExtension;
 #endregion
@@ -239,7 +237,7 @@ namespace PearlMania
 
             // The preview is drawn offscreen at full 1280x720, then shown scaled to 0.30 in the
             // preview frame.
-            levelRenderTarget = new RenderTarget2D(EngineResources.graphicsManager.GraphicsDevice, 1280, 720, 1, SurfaceFormat.Color);
+            levelRenderTarget = new RenderTarget2D(EngineResources.graphicsManager.GraphicsDevice, 1280, 720, false, SurfaceFormat.Color, DepthFormat.None);
 
             menu1 = content.Load<Texture2D>(@"Textures\Menus\Levelselect\submenu_10");
             menu2 = content.Load<Texture2D>(@"Textures\Menus\Levelselect\submenu_09");
@@ -402,13 +400,11 @@ namespace PearlMania
         {
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
 
-            // The loader sets this flag from its own thread. The thread reference is released here
-            // on the game thread.
+            // The loader sets this flag when it ends. The thread reference is released here.
             if (ThreadFinished)
             {
                 if (thread != null)
                 {
-                    thread.Abort();
                     thread = null;
                     ThreadFinished = false;
                 }
@@ -490,8 +486,6 @@ namespace PearlMania
                 if (ProfileSignIn.Players[0].Input.isButtonPressed(Buttons.Back) || ProfileSignIn.Players[0].Input.isKeyPressed(Keys.B) || ProfileSignIn.Players[0].Input.isButtonPressed(Buttons.B))
                 {
                     Globals.soundManager.PlaySoundWithOverlay(AudioNames.MenuButton1);
-                    if (thread != null)
-                        thread.Abort();
                     thread = null;
                     if (Globals.randomOn)
                     {
@@ -600,8 +594,6 @@ namespace PearlMania
                         // is chosen from it.
                         setBackgroundImage();
 
-                        if (thread != null)
-                            thread.Abort();
                         thread = null;
                         LoadingStateScreen.Load(ScreenManager, false, null, Globals.backgroundPic, new Vector2(-642, -362), new GameStatePlay());
                     }//start game
@@ -671,8 +663,8 @@ namespace PearlMania
         public override void Draw(GameTime gameTime)
         {
             // The preview pass into the render target runs before the back buffer is cleared and
-            // drawn. This keeps the render target switch apart from the main frame.
-            EngineResources.spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState, myCam.ViewTransformationMatrix());
+            // drawn. It draws immediately, so each sprite lands in the target while it is bound.
+            EngineResources.spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, myCam.ViewTransformationMatrix());
             try
             {
                 DrawCurrentLevel();
@@ -702,12 +694,12 @@ namespace PearlMania
                     {
                         float alpha = stages[i][j].alpha * .5f;
                         EngineResources.spriteBatch.Draw(GetTexture(j), stages[i][j].position, null,
-                                     new Color(255, 255, 255, (byte)alpha), 0, new Vector2(GetTexture(j).Width / 2, GetTexture(j).Height / 2), Scale, SpriteEffects.None, 1);
+                                     new Color((byte)255, (byte)255, (byte)255, (byte)alpha), 0, new Vector2(GetTexture(j).Width / 2, GetTexture(j).Height / 2), Scale, SpriteEffects.None, 1);
 
                     }
                     else
                         EngineResources.spriteBatch.Draw(GetTexture(j), stages[i][j].position, null,
-                                     new Color(255, 255, 255, (byte)stages[i][j].alpha), 0, new Vector2(GetTexture(j).Width / 2, GetTexture(j).Height / 2), Scale, SpriteEffects.None, 1);
+                                     new Color((byte)255, (byte)255, (byte)255, (byte)stages[i][j].alpha), 0, new Vector2(GetTexture(j).Width / 2, GetTexture(j).Height / 2), Scale, SpriteEffects.None, 1);
 
 
 
@@ -771,21 +763,21 @@ namespace PearlMania
                 if (ProfileSignIn.Players[0].saveData.StageData[i, 0].Unlocked)
                 {
                     EngineResources.spriteBatch.Draw(GetTexture(10 + i), stageHeaders[i], null,
-                                    new Color(255, 255, 255, (byte)stages[i][0].alpha), 0, new Vector2(GetTexture(10 + i).Width / 2, GetTexture(10 + i).Height / 2), Scale, SpriteEffects.None, 1);
+                                    new Color((byte)255, (byte)255, (byte)255, (byte)stages[i][0].alpha), 0, new Vector2(GetTexture(10 + i).Width / 2, GetTexture(10 + i).Height / 2), Scale, SpriteEffects.None, 1);
                 }
                 else
                     EngineResources.spriteBatch.Draw(GetTexture(10 + i), stageHeaders[i], null,
-                                          new Color(127, 127, 127, (byte)stages[i][0].alpha), 0, new Vector2(GetTexture(10 + i).Width / 2, GetTexture(10 + i).Height / 2), Scale, SpriteEffects.None, 1);
+                                          new Color((byte)127, (byte)127, (byte)127, (byte)stages[i][0].alpha), 0, new Vector2(GetTexture(10 + i).Width / 2, GetTexture(10 + i).Height / 2), Scale, SpriteEffects.None, 1);
 
                 GameData.perl_blue.Draw(new Vector2(stageHeaders[i].X, stageHeaders[i].Y - 70),
-                                    new Color(255, 255, 255, (byte)stages[i][0].alpha), 0,
+                                    new Color((byte)255, (byte)255, (byte)255, (byte)stages[i][0].alpha), 0,
                                     new Vector2(GameData.perl_green.Dimentions.X / 2,
                                         GameData.perl_green.Dimentions.Y / 2), 1, SpriteEffects.None, 1);
 
                 // Face frames 4 to 8 go with stages 0 to 4.
                 GameData.perl_face_Green.SetFrame(i + 4);
                 GameData.perl_face_Green.Draw(new Vector2(stageHeaders[i].X, stageHeaders[i].Y - 70),
-                                                            new Color(255, 255, 255, (byte)stages[i][0].alpha),
+                                                            new Color((byte)255, (byte)255, (byte)255, (byte)stages[i][0].alpha),
                                                             0,
                                                             new Vector2(GameData.perl_face_Green.Dimentions.X / 2,
                                                             GameData.perl_face_Green.Dimentions.Y / 2),
@@ -794,7 +786,7 @@ namespace PearlMania
 
 
                 EngineResources.spriteBatch.Draw(footer, stageFooters[i], null,
-                             new Color(255, 255, 255, (byte)stages[i][0].alpha), 0,
+                             new Color((byte)255, (byte)255, (byte)255, (byte)stages[i][0].alpha), 0,
                              new Vector2(GetTexture(10 + i).Width / 2, GetTexture(10 + i).Height / 2), Scale, SpriteEffects.None, 1);
 
 
@@ -806,7 +798,7 @@ namespace PearlMania
                                                         stageCurrentScores[i], 
                                                         
                                                         new Vector2(stages[i][0].position.X, 613),
-                                                        new Color(0,0,0, (byte)stages[i][0].alpha), 0, 
+                                                        new Color((byte)0,(byte)0,(byte)0, (byte)stages[i][0].alpha), 0, 
                                                         new Vector2(measure2 / 2, 75), .2f, SpriteEffects.None, 1);
 
                 measure2 = (int)GameData.perlFont.MeasureString(stageTargetScores[i]).X;
@@ -815,7 +807,7 @@ namespace PearlMania
                                                         stageTargetScores[i],
 
                                                         new Vector2(stages[i][0].position.X, 645),
-                                                        new Color(0, 0, 0, (byte)stages[i][0].alpha), 0,
+                                                        new Color((byte)0, (byte)0, (byte)0, (byte)stages[i][0].alpha), 0,
                                                         new Vector2(measure2 / 2, 75), .2f, SpriteEffects.None, 1);
             }//Draw Level information
             #region Draw Background
@@ -824,7 +816,7 @@ namespace PearlMania
 
             // The loading animation fades out as the preview fades in. At preview alpha 0 it is
             // opaque, and at 255 it is gone.
-            GameData.loadingLevelSelect.Draw(new Vector2(250, 200), new Color(255, 255, 255, (byte)((1f - (levelTextureAlpha / 255f)) * 255)), 0,
+            GameData.loadingLevelSelect.Draw(new Vector2(250, 200), new Color((byte)255, (byte)255, (byte)255, (byte)((1f - (levelTextureAlpha / 255f)) * 255)), 0,
             new Vector2(GameData.loadingLevelSelect.Dimentions.X / 2,
             GameData.loadingLevelSelect.Dimentions.Y / 2),
             1, SpriteEffects.None, 1);
@@ -834,7 +826,7 @@ namespace PearlMania
             {
 
                 EngineResources.spriteBatch.Draw(levelTexture, new Vector2(250, 200 + 3), null,
-                                 new Color(255, 255, 255, (byte)(levelTextureAlpha)), 0, new Vector2(levelTexture.Width / 2, levelTexture.Height / 2), .30f, SpriteEffects.None, 1);
+                                 new Color((byte)255, (byte)255, (byte)255, (byte)(levelTextureAlpha)), 0, new Vector2(levelTexture.Width / 2, levelTexture.Height / 2), .30f, SpriteEffects.None, 1);
             }
             #endregion
             #region Draw Buttons
@@ -855,8 +847,8 @@ namespace PearlMania
         }
 
         /// <summary>
-        /// Resets the preview fade, stops any load in progress and builds a fresh LevelManager
-        /// before the new thread starts. The thread therefore always loads into an empty manager.
+        /// Resets the preview fade and builds a fresh LevelManager, then loads the round into it on
+        /// the game thread: the load registers game components, which only that thread may do.
         /// </summary>
         private void StartLoadlevelthread()
         {
@@ -864,25 +856,22 @@ namespace PearlMania
             {
                 levelTextureAlpha = 0;
                 LoadedTexture = false;
-                if (thread != null)
-                    thread.Abort();
                 thread = null;
                 thread = new Thread(threadStart);
                 levelManager.UnloadContent();
                 levelManager = null;
-                // The manager is replaced before thread.Start, so the thread never sees the
-                // manager being torn down.
+                // The manager is replaced before the load, so it always loads into an empty
+                // manager.
                 levelManager = new LevelManager(new PearlManager(null));
                 GC.Collect();
-                thread.Start();
+                threadStart();
             }
             catch (Exception ex)
             {
             }
         }
         /// <summary>
-        /// Runs on the background thread. It reads activeStage and activeRound when it runs, not
-        /// when it was queued.
+        /// Called by StartLoadlevelthread. It reads activeStage and activeRound when it runs.
         /// </summary>
         private void LoadNewLevelThreadStart()
         {

@@ -88,7 +88,7 @@ namespace PearlMania
             Globals.amountLoaded++;
 
             //Level Select Helpers
-            GameData.loadingLevelSelect = new SpriteAnimation("Textures\\Menus\\LevelSelect\\sidebarload", new Vector2(284, 100), 50);
+            GameData.loadingLevelSelect = new SpriteAnimation("Textures\\Menus\\Levelselect\\sidebarload", new Vector2(284, 100), 50);
             Globals.amountLoaded++;
 
             // Restart Screen
@@ -297,10 +297,6 @@ namespace PearlMania
             // progress item, separate from creating the component.
             Globals.WarpComponent.SetUpRenderTarget(new Vector2(GameData.backGround2.Width, GameData.backGround2.Height));
             Globals.amountLoaded++;
-            // Registers the warp component with the game so the framework updates and draws it
-            // along with the other components. This is the only call in this region with no
-            // increment after it, so it adds nothing to the loaded count.
-            EngineResources.game.Components.Add(Globals.WarpComponent);
 
             #endregion
 
@@ -382,16 +378,8 @@ namespace PearlMania
             // Receives the shared content manager, so anything it loads goes through the same
             // EngineResources.content as the textures above.
             Globals.amountLoaded++;
-            // Runs in a fixed order: LoadContent with the "MainMenu" name, then initialize, then
-            // InitPhysics. Each step counts as one progress item.
-            GameData.levelManager.LoadContent("MainMenu");
-            Globals.amountLoaded++;
-            GameData.levelManager.initialize();
-            Globals.amountLoaded++;
-            // Physics setup is the last manager step, after the level's content and initialize
-            // have run.
-            GameData.levelManager.InitPhysics();
-            Globals.amountLoaded++;
+            // The menu level is loaded by UpdateLoad on the game thread: its pearls, goals and
+            // wells register game components, which only that thread may do.
 
             #endregion
 
@@ -441,8 +429,9 @@ namespace PearlMania
         }
         /// <summary>
         /// Call once per frame from the game loop. It does nothing until the worker has set
-        /// completed. After that it ends the worker and clears the loading state, so after the
-        /// first such call Globals.loading is false and later calls fall through.
+        /// completed. After that it joins the worker, loads the menu level and clears the loading
+        /// state, so after the first such call Globals.loading is false and later calls fall
+        /// through.
         /// </summary>
         public static void UpdateLoad()
         {
@@ -451,7 +440,20 @@ namespace PearlMania
             {
                 // Reached only after completed is true, and the worker sets that flag as its final
                 // statement. By then every asset and manager has been assigned.
-                myThread.Abort();
+                myThread.Join();
+                // Registers the warp component with the game so the framework updates and draws it
+                // along with the other components. It adds nothing to the loaded count.
+                EngineResources.game.Components.Add(Globals.WarpComponent);
+                // Runs in a fixed order: LoadContent with the "MainMenu" name, then initialize, then
+                // InitPhysics. Each step counts as one progress item.
+                GameData.levelManager.LoadContent("MainMenu");
+                Globals.amountLoaded++;
+                GameData.levelManager.initialize();
+                Globals.amountLoaded++;
+                // Physics setup is the last manager step, after the level's content and initialize
+                // have run.
+                GameData.levelManager.InitPhysics();
+                Globals.amountLoaded++;
                 threadIsAlive = false;
                 // Clearing this lets callers that wait on Globals.loading go ahead. LoadGameAssets
                 // stays a no-op afterwards because completed remains true and myThread is never

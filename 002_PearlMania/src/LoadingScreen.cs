@@ -326,7 +326,7 @@ namespace PearlMania
             {
                 EngineResources.spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
 
-                EngineResources.spriteBatch.Draw(splashLogo, Vector2.Zero, null, new Color(255, 255, 255, (byte)splashLogoAlpha), 0,
+                EngineResources.spriteBatch.Draw(splashLogo, Vector2.Zero, null, new Color((byte)255, (byte)255, (byte)255, (byte)splashLogoAlpha), 0,
                 Vector2.Zero, 1, SpriteEffects.None, 1);
 
                 EngineResources.spriteBatch.End();

@@ -46,8 +46,8 @@ namespace PearlMania
         float TransitionAmount=0;
 
         /// <summary>
-        /// The worker only draws and presents frames. It starts when loading begins and is stopped
-        /// through backgroundThreadExit before that same Update returns.
+        /// The worker would draw and present frames during the load. It is not started: only the
+        /// game thread may draw and present, so the last frame stays on screen meanwhile.
         /// </summary>
         Thread backgroundThread;
         EventWaitHandle backgroundThreadExit;
@@ -242,14 +242,10 @@ namespace PearlMania
             // off, it is time to actually perform the load.
             if (otherScreensAreGone)
             {
-                // backgroundThread is never cleared, so this always holds here. The worker keeps
-                // the animation on screen while the new screens are added below.
+                // backgroundThread is never cleared, so this always holds here.
                 if (backgroundThread != null)
                 {
                     loadStartTime = gameTime;
-
-                    // Start up the background thread.
-                    backgroundThread.Start();
                 }
 
                 // Remove the loading screen.
@@ -260,7 +256,6 @@ namespace PearlMania
                 {
                     if (screen != null)
                     {
-                        // Adding runs on this thread while the worker keeps presenting frames.
                         ScreenManager.AddScreen(screen, ControllingPlayer);
                     }
                 }
@@ -269,9 +264,6 @@ namespace PearlMania
                 {
                     // Shut down the background thread.
                     backgroundThreadExit.Set();
-                    // Join after Set, so no worker frame is drawn or presented once Update
-                    // returns.
-                    backgroundThread.Join();
                 }
 
                 // Some games use the frame time immediately after loading,
@@ -296,8 +288,6 @@ namespace PearlMania
             {
                 otherScreensAreGone = true;
             }
-            // From here on, this method also runs on the worker thread during the load, through
-            // DrawLoadAnimation.
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
 
             // Index 0 is the bottom of the screen list; once this screen is alone it is this
@@ -402,8 +392,6 @@ namespace PearlMania
 
             // Real and game totals both take the load start plus this frame's elapsed time.
             return new GameTime(loadStartTime.TotalRealTime + elapsedRealTime,
-                                elapsedRealTime,
-                                loadStartTime.TotalGameTime + elapsedRealTime,
                                 elapsedRealTime);
         }
 

@@ -159,8 +159,8 @@ namespace PearlMania
             }
             #region Globals
             Globals.MainMenuActive = true;
-            Globals.menuType = MainMenuType.Awards;
-            Globals.TempMainMenuType = MainMenuType.Awards;
+            Globals.menuType = MainMenuType.None;
+            Globals.TempMainMenuType = MainMenuType.None;
             #endregion
 
             myCam = new XNA2dCamera();
@@ -295,8 +295,8 @@ namespace PearlMania
                     Globals.currentRound = 0;
                     Globals.currentStage = 0;
                     Globals.MainMenuActive = false;
-                    Globals.menuType = MainMenuType.Awards;
-                    Globals.TempMainMenuType = MainMenuType.Awards;
+                    Globals.menuType = MainMenuType.None;
+                    Globals.TempMainMenuType = MainMenuType.None;
                     LoadingStateScreen.Load(ScreenManager, false, null, GameData.menuFloor, Vector2.Zero, new LevelSelect());
                 }
                 else if (Globals.menuType == MainMenuType.Dash)

@@ -69,7 +69,6 @@ namespace PearlMania
             // the next one starts on a later Update.
             if (currentThread != null && currentThread.completed)
             {
-                currentThread.thread.Abort();
                 currentThread.threadIsAlive = false;
                 currentThread.thread = null;
                 currentThread.completed = false;
@@ -431,9 +430,9 @@ namespace PearlMania
                         NSAlpha = 0;
                 }
                 // The backdrop uses half the warning's opacity, at most 127.
-                EngineResources.spriteBatch.Draw(GameData.blankTexture, new Rectangle(0, 0, EngineResources.graphicsManager.GraphicsDevice.Viewport.Width, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height), new Color(0, 0, 0, (byte)(NSAlpha * .5f)));
+                EngineResources.spriteBatch.Draw(GameData.blankTexture, new Rectangle(0, 0, EngineResources.graphicsManager.GraphicsDevice.Viewport.Width, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height), new Color((byte)0, (byte)0, (byte)0, (byte)(NSAlpha * .5f)));
                 // With the origin at the texture's centre, the image is centred in the viewport.
-                EngineResources.spriteBatch.Draw(GameData.noSave, new Vector2(EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2), null, new Color(255, 255, 255, (byte)NSAlpha), 0, new Vector2(GameData.noSave.Width / 2, GameData.noSave.Height / 2),1, SpriteEffects.None, 1);
+                EngineResources.spriteBatch.Draw(GameData.noSave, new Vector2(EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2), null, new Color((byte)255, (byte)255, (byte)255, (byte)NSAlpha), 0, new Vector2(GameData.noSave.Width / 2, GameData.noSave.Height / 2),1, SpriteEffects.None, 1);
             }
 
         }

@@ -301,7 +301,7 @@ namespace PearlMania
             expressionAnimation = new SpriteAnimation(GameData.GetExpression((ObjectType)ObjType));
 
             //Special for metal
-            if (ObjType == (int)ObjectType.TypeMetal)
+            if (ObjType == (int)ObjectType.reversePearl)
             {
                 // Metal uses the shared metal expression looping on its own. Update does not set
                 // its frame.
@@ -501,7 +501,7 @@ namespace PearlMania
                     }
                 }
 
-                if (ObjType != (int)ObjectType.TypeMetal)
+                if (ObjType != (int)ObjectType.reversePearl)
                 {
                     expressionAnimation.SetFrame(frame);
                 }

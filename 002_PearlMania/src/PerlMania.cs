@@ -211,14 +211,14 @@ namespace PearlMania
                 for (int i = 1; i < maniaData.Count; i++)
                 {
                     EngineResources.spriteBatch.Draw(GameData.maniaTrail, new Vector2(EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2), null,
-                        new Color(255, 255, 255, (byte)maniaData[i].alpha), maniaData[i].rotation, new Vector2(GameData.maniaTrail.Width / 2, GameData.maniaTrail.Height / 2),
+                        new Color((byte)255, (byte)255, (byte)255, (byte)maniaData[i].alpha), maniaData[i].rotation, new Vector2(GameData.maniaTrail.Width / 2, GameData.maniaTrail.Height / 2),
                         maniaData[i].scale, SpriteEffects.None, 1);
                 }
 
                 // The origin uses the trail texture's size, so the logo rotates about the same
                 // point as the trail only if both textures are the same size.
                 EngineResources.spriteBatch.Draw(GameData.maniaLogo, titlePosition, null,
-                        new Color(255, 255, 255, (byte)maniaData[0].alpha), maniaData[0].rotation, new Vector2(GameData.maniaTrail.Width / 2, GameData.maniaTrail.Height / 2),
+                        new Color((byte)255, (byte)255, (byte)255, (byte)maniaData[0].alpha), maniaData[0].rotation, new Vector2(GameData.maniaTrail.Width / 2, GameData.maniaTrail.Height / 2),
                         maniaData[0].scale, SpriteEffects.None, 1);
 
                 for (int i = 0; i < sparklePos.Count; i++)

@@ -5,10 +5,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.GamerServices;
-using FarseerPhysics;
-using FarseerPhysics.Dynamics;
-using FarseerPhysics.Factories;
-using FarseerPhysics.DebugViews;
 using SplashEngine;
 using SaveDataExtension;
 
@@ -173,6 +169,7 @@ namespace PearlMania
             gameOverScreen = new GameOverScreen(this, input, new Vector2(270, 230),
                 new Vector2(1023, 230), screenManager);
             Globals.NumberOfBombs = 10;
+            Globals.NumberOfBombsString = Globals.NumberOfBombs.ToString();
             Globals.gameFinished = false;
             Globals.winner = false;
             Globals.gameOver = false;
@@ -267,7 +264,7 @@ namespace PearlMania
         /// </summary>
         void ResetPerl()
         {
-            if (input.isButtonPressed(Buttons.X) && reset == false && bomb.ExplosionActive == true)
+            if ((input.isButtonPressed(Buttons.X) || input.isKeyPressed(Keys.X)) && reset == false && bomb.ExplosionActive == true)
             {
                 reset = true;
                 // Every pearl is set off at the start of the reset. The actual board restore waits
@@ -620,7 +617,7 @@ namespace PearlMania
                  }
                  // In trial mode an A press sets trialContinue, which lets the game-over screen
                  // appear and update.
-                 if (Guide.IsTrialMode && input.isButtonPressed(Buttons.A))
+                 if (Guide.IsTrialMode && (input.isButtonPressed(Buttons.A) || input.isKeyPressed(Keys.A)))
                  {
                      Globals.trialMode.trialContinue = true;
                  }
@@ -650,7 +647,7 @@ namespace PearlMania
                     GameData.starCursor.PlayLoop();
                     Globals.bloom.Visible = true;
                 }
-                if (Guide.IsTrialMode && input.isButtonPressed(Buttons.A))
+                if (Guide.IsTrialMode && (input.isButtonPressed(Buttons.A) || input.isKeyPressed(Keys.A)))
                 {
                     Globals.trialMode.trialContinue = true;
                 }
@@ -741,7 +738,7 @@ namespace PearlMania
         /// <param name="time"></param>
         void UpdateSelectedMenuObject(float time)
         {
-            if (selectedObject != null && selectedObject.ObjType != (int)GameObjectType.Bomb)
+            if (selectedObject != null && selectedObject.ObjType != (int)ObjectType.bomb)
             {
                 // The left stick wins over the right. Half the stick length times 250 gives the
                 // speed, so full deflection is 125 units per second.
@@ -786,9 +783,9 @@ namespace PearlMania
                 // branches the object is moved twice in the frame.
                 selectedObject.Position += time * velocity;
 
-                if (selectedObject.ObjType == (int)GameObjectType.Blue || selectedObject.ObjType == (int)GameObjectType.White ||
-                    selectedObject.ObjType == (int)GameObjectType.Purple || selectedObject.ObjType == (int)GameObjectType.Red ||
-                    selectedObject.ObjType == (int)GameObjectType.ArrowPearl)
+                if (selectedObject.ObjType == (int)ObjectType.bluePearl || selectedObject.ObjType == (int)ObjectType.greenPearl ||
+                    selectedObject.ObjType == (int)ObjectType.purplePearl || selectedObject.ObjType == (int)ObjectType.yellowPearl ||
+                    selectedObject.ObjType == (int)ObjectType.reversePearl)
                 {
                     Pearl temp = (Pearl)selectedObject;
                     temp._circleBody.Position += time * velocity;
@@ -841,9 +838,9 @@ namespace PearlMania
                         float length = pcInput.Length() / 2;
                         CalculateVelocity(input.UpdateThumbStickAngle(pcInput), 250.0f * length);
                     }
-                if (selectedObject.ObjType == (int)GameObjectType.Blue || selectedObject.ObjType == (int)GameObjectType.White ||
-                    selectedObject.ObjType == (int)GameObjectType.Purple || selectedObject.ObjType == (int)GameObjectType.Red ||
-                    selectedObject.ObjType == (int)GameObjectType.ArrowPearl)
+                if (selectedObject.ObjType == (int)ObjectType.bluePearl || selectedObject.ObjType == (int)ObjectType.greenPearl ||
+                    selectedObject.ObjType == (int)ObjectType.purplePearl || selectedObject.ObjType == (int)ObjectType.yellowPearl ||
+                    selectedObject.ObjType == (int)ObjectType.reversePearl)
                 {
                     Pearl temp = (Pearl)selectedObject;
                     if (temp.InsideFloor())
@@ -924,9 +921,9 @@ namespace PearlMania
                     selectedObject.Position = vector;
                     position = vector;
                 }
-                if ( selectedObject.ObjType == (int)GameObjectType.Blue || selectedObject.ObjType == (int)GameObjectType.White ||
-                         selectedObject.ObjType == (int)GameObjectType.Purple || selectedObject.ObjType == (int)GameObjectType.Red||
-                         selectedObject.ObjType == (int)GameObjectType.ArrowPearl)
+                if ( selectedObject.ObjType == (int)ObjectType.bluePearl || selectedObject.ObjType == (int)ObjectType.greenPearl ||
+                         selectedObject.ObjType == (int)ObjectType.purplePearl || selectedObject.ObjType == (int)ObjectType.yellowPearl||
+                         selectedObject.ObjType == (int)ObjectType.reversePearl)
                 {
                     Pearl temp = (Pearl)selectedObject;
                     temp._circleBody.Position = vector;
@@ -938,12 +935,12 @@ namespace PearlMania
         /// </summary>
         public void Draw()
         {
-            if (selectedObject != null && selectedObject.ObjType != (int)GameObjectType.Bomb && bomb.ExplosionActive == false)
+            if (selectedObject != null && selectedObject.ObjType != (int)ObjectType.bomb && bomb.ExplosionActive == false)
             {
                 GameData.Selection.Draw(Position, Color.White, 0, new Vector2(GameData.Selection.Dimentions.X / 2,
                      GameData.Selection.Dimentions.Y / 2), 1.0f, SpriteEffects.None, 1.0f);
             }
-            else if (selectedObject != null && selectedObject.ObjType == (int)GameObjectType.Bomb && 
+            else if (selectedObject != null && selectedObject.ObjType == (int)ObjectType.bomb && 
                 bomb.ExplosionActive == false && Globals.MainMenuActive == false)
             {
                 GameData.Selection.Draw(bomb.Position, Color.Red, 0, new Vector2(GameData.Selection.Dimentions.X / 2,
@@ -958,20 +955,20 @@ namespace PearlMania
         public void DrawHUD()
         {
             EngineResources.spriteBatch.Draw(GameData.scoreHolder, new Vector2(EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2,
-                75), null, new Color(255, 255, 255, (byte)HUDAlpha), 0, new Vector2(GameData.scoreHolder.Width / 2,
+                75), null, new Color((byte)255, (byte)255, (byte)255, (byte)HUDAlpha), 0, new Vector2(GameData.scoreHolder.Width / 2,
                 GameData.scoreHolder.Height / 2), 1.0f, SpriteEffects.None, 1.0f);
             EngineResources.spriteBatch.Draw(GameData.scoreStars, new Vector2(EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2,
-                75), null, new Color(255, 255, 255, (byte)HUDAlpha), 0, new Vector2(GameData.scoreStars.Width / 2,
+                75), null, new Color((byte)255, (byte)255, (byte)255, (byte)HUDAlpha), 0, new Vector2(GameData.scoreStars.Width / 2,
                 GameData.scoreStars.Height / 2), 1.0f, SpriteEffects.None, 1.0f);
-            EngineResources.spriteBatch.Draw(GameData.bombs_quantity, new Vector2(120, 70), null, new Color(255, 255, 255, (byte)HUDAlpha), 0, new Vector2(GameData.bombs_quantity.Width / 2,
+            EngineResources.spriteBatch.Draw(GameData.bombs_quantity, new Vector2(120, 70), null, new Color((byte)255, (byte)255, (byte)255, (byte)HUDAlpha), 0, new Vector2(GameData.bombs_quantity.Width / 2,
                 GameData.bombs_quantity.Height / 2), 1.0f, SpriteEffects.None, 1.0f);
 
             Vector2 length = GameData.perlFont.MeasureString(Globals.NumberOfBombsString);
-            EngineResources.spriteBatch.DrawString(GameData.perlFont, Globals.NumberOfBombsString, new Vector2(120, 70), new Color(255, 255, 255, (byte)HUDAlpha), 0,
+            EngineResources.spriteBatch.DrawString(GameData.perlFont, Globals.NumberOfBombsString, new Vector2(120, 70), new Color((byte)255, (byte)255, (byte)255, (byte)HUDAlpha), 0,
                                                 new Vector2(length.X / 2, length.Y / 2), 0.2f, SpriteEffects.None, 1.0f);
             
             length = GameData.perlFont.MeasureString(Globals.ScoreString);
-            EngineResources.spriteBatch.DrawString(GameData.perlFont, Globals.ScoreString, new Vector2(EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2, 45), new Color(255, 128, 128, (byte)HUDAlpha), 0,
+            EngineResources.spriteBatch.DrawString(GameData.perlFont, Globals.ScoreString, new Vector2(EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2, 45), new Color((byte)255, (byte)128, (byte)128, (byte)HUDAlpha), 0,
                                                 new Vector2(length.X / 2, length.Y / 2), 0.32f, SpriteEffects.None, 1.0f);
         }
         /// <summary>

@@ -22,7 +22,7 @@ namespace PearlMania
         {
             base.Initialize(p);
             // Relies on wall types being consecutive in ObjectType from WallConcrete to WallGlass.
-            if (objType >= (int)ObjectType.WallConcrete && objType <= (int)ObjectType.WallGlass)
+            if (objType >= (int)ObjectType.wall_ultrabounce_round_S && objType <= (int)ObjectType.wall_ultrabounce_round_L)
             {
                 dampeningFactor = 1.8f;
                 bounceAnimation = new SpriteAnimation(GameData.GetUltraBouceAnim((ObjectType)objType));

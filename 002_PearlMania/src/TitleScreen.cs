@@ -37,6 +37,10 @@ namespace PearlMania
             // Player one is recreated each time the screen starts, so the input index set on
             // confirm starts from PlayerIndex.One.
             ProfileSignIn.Players[0] = new Player(PlayerIndex.One);
+            // The credits, opened from here with B, read the trial component too; confirm makes a
+            // fresh one.
+            Globals.trialMode = new TrialMode(ScreenManager.Game, ProfileSignIn.Players[0].Input);
+            Globals.trialMode.Initialize();
 
             for (int i = 0; i < 4; i++)
             {
@@ -245,25 +249,25 @@ namespace PearlMania
         XNA2dCamera myCam;
         public override void Draw(GameTime gameTime)
         {
-            EngineResources.graphicsManager.GraphicsDevice.Clear(new Color(179, 198, 277, 255));
+            EngineResources.graphicsManager.GraphicsDevice.Clear(new Color(179f, 198f, 277f, 255f));
             // The background is drawn through the zoomed camera, while the second batch below
             // draws in screen space.
             EngineResources.spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, myCam.ViewTransformationMatrix());
             EngineResources.spriteBatch.Draw(GameData.mainMenuBackGround, new Vector2(-642, -362), Color.White);
             EngineResources.spriteBatch.End();
             EngineResources.spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
-            EngineResources.spriteBatch.Draw(titleImage, new Vector2(180, 0), new Color(255, 255, 255, (byte)titleAlpha));
+            EngineResources.spriteBatch.Draw(titleImage, new Vector2(180, 0), new Color((byte)255, (byte)255, (byte)255, (byte)titleAlpha));
             // Prompt centred at Height/3 + Height/2. On a 720-pixel viewport that is 240 + 360 =
             // 600.
-            GameData.pressStart.Draw(new Vector2(EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 3 + EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2), new Color(255, 255, 255, (byte)titleAlpha), 0, new Vector2(GameData.pressStart.Dimentions.X / 2, GameData.pressStart.Dimentions.Y / 2), 1, SpriteEffects.None, 1);
+            GameData.pressStart.Draw(new Vector2(EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 3 + EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2), new Color((byte)255, (byte)255, (byte)255, (byte)titleAlpha), 0, new Vector2(GameData.pressStart.Dimentions.X / 2, GameData.pressStart.Dimentions.Y / 2), 1, SpriteEffects.None, 1);
             // A mirrored copy of the prompt sits bottom left, beside the return hint drawn next.
-            GameData.pressStart.Draw(new Vector2(150, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height - 50), new Color(255, 255, 255, (byte)titleAlpha), 0, new Vector2(GameData.pressStart.Dimentions.X / 2, GameData.pressStart.Dimentions.Y / 2), 1, SpriteEffects.FlipHorizontally, 1);
+            GameData.pressStart.Draw(new Vector2(150, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height - 50), new Color((byte)255, (byte)255, (byte)255, (byte)titleAlpha), 0, new Vector2(GameData.pressStart.Dimentions.X / 2, GameData.pressStart.Dimentions.Y / 2), 1, SpriteEffects.FlipHorizontally, 1);
             EngineResources.spriteBatch.Draw(returnToDash, new Vector2(220, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height - 50), null, Color.White, 0, new Vector2(returnToDash.Width / 2, returnToDash.Height / 2), .5f, SpriteEffects.None, 1);
             for (int i = 0; i < titlePerls.Count; i++)
             {
                 // Body and face share the pearl's alpha, so they fade in together.
-                titlePerls[i].SpriteAnimation.Draw(titlePerls[i].Position, new Color(255, 255, 255, (byte)perlAlpha[i]), 0, new Vector2(titlePerls[i].SpriteAnimation.Dimentions.X / 2, titlePerls[i].SpriteAnimation.Dimentions.Y / 2), 1, SpriteEffects.None, 1);
-                titlePerls[i].ExpressionAnimation.Draw(titlePerls[i].Position, new Color(255, 255, 255, (byte)perlAlpha[i]), 0, new Vector2(titlePerls[i].ExpressionAnimation.Dimentions.X / 2, titlePerls[i].ExpressionAnimation.Dimentions.Y / 2), 1, SpriteEffects.None, 1);
+                titlePerls[i].SpriteAnimation.Draw(titlePerls[i].Position, new Color((byte)255, (byte)255, (byte)255, (byte)perlAlpha[i]), 0, new Vector2(titlePerls[i].SpriteAnimation.Dimentions.X / 2, titlePerls[i].SpriteAnimation.Dimentions.Y / 2), 1, SpriteEffects.None, 1);
+                titlePerls[i].ExpressionAnimation.Draw(titlePerls[i].Position, new Color((byte)255, (byte)255, (byte)255, (byte)perlAlpha[i]), 0, new Vector2(titlePerls[i].ExpressionAnimation.Dimentions.X / 2, titlePerls[i].ExpressionAnimation.Dimentions.Y / 2), 1, SpriteEffects.None, 1);
             }
             EngineResources.spriteBatch.End();
             // The screen is darkened only while the transition-on is still running.

@@ -86,7 +86,7 @@ namespace PearlMania
 
             // Back opens the store only while the guide is closed and no earlier failure is still
             // showing.
-            if (!noLiveAccount && input.isButtonPressed(Buttons.Back) && Guide.IsTrialMode && !Guide.IsVisible)
+            if (!noLiveAccount && (input.isButtonPressed(Buttons.Back) || input.isKeyPressed(Keys.Delete)) && Guide.IsTrialMode && !Guide.IsVisible)
             {
                 try
                 {

@@ -151,7 +151,7 @@ namespace PearlMania
 
                         // Returning false here ends the loop early, so later pearls in the list
                         // are not handled for this contact.
-                        if (Force == new Vector2(float.NaN))
+                        if (float.IsNaN(Force.X) || float.IsNaN(Force.Y))
                             return false;
 
                         // Motion is cleared first so the fixed force of 150000 sets the new speed
