@@ -650,7 +650,7 @@ namespace PearlMania
                     // to 225 faces 0 and 225 to 315 faces 2.
                     float angle = -MathHelper.ToDegrees(Geometry.GetAngleBetweenVectors(position, player.bomb.Position));
 
-                    if ((angle < 45.0f && angle >= 0.0f) || (angle >= 360.0f && angle > 315.0f))
+                    if ((angle < 45.0f && angle >= 0.0f) || (angle < 360.0f && angle >= 315.0f))
                     {
                         frame = 3;
                     }
