@@ -65,6 +65,7 @@ namespace PearlMania
             Globals.NumberOfPerls = 0;
             Globals.resetPerlCount = 0;
             Globals.StartingPerls = 0;
+            Globals.ScorePerls = 0;
             perlMania = new PerlMania();
         }
 

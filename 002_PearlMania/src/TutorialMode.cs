@@ -79,9 +79,8 @@ namespace PearlMania
                 case (tutorialState.movement):
                      if (player.SelectedObject != null)
                         {
-                            // This step reads and saves input itself, since the play screen only
-                            // reads controller input after its transition is over.
-                            player.Input.controllerUpdate();
+                            // This step looks at the input the play screen read last frame; reading
+                            // it again here would make that frame's presses vanish.
                             Vector2 movePos = Vector2.Zero;
 
                         if (player.Input.isKeyboardButtonHeld(Keys.Up))
@@ -106,7 +105,6 @@ namespace PearlMania
                             {
                                 transitionState = tutorialState.zoom;
                             }
-                        player.Input.SetPreviousState();
                         
                     }
                     break;
