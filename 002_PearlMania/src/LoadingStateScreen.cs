@@ -84,9 +84,8 @@ namespace PearlMania
             TransitionTexture = transitionTexture;
             ControllingScreenPosition = controllingScreenPosition;
 
-            // Create our background worker thread, which will load the other
-            // game screens without blocking the UI thread so we can keep
-            // animating our load screen animation.
+            // Create our background worker thread. It is not started: only the game thread may
+            // draw, so the load screen animation stops while the other game screens load.
             backgroundThread = new Thread(BackgroundWorkerThread);
             backgroundThreadExit = new ManualResetEvent(false);
             // The slide graphic starts one full width left of the screen, so it is hidden at the
@@ -121,9 +120,8 @@ namespace PearlMania
             TransitionTexture = transitionTexture;
             ControllingScreenPosition = controllingScreenPosition;
 
-            // Create our background worker thread, which will load the other
-            // game screens without blocking the UI thread so we can keep
-            // animating our load screen animation.
+            // Create our background worker thread. It is not started: only the game thread may
+            // draw, so the load screen animation stops while the other game screens load.
             backgroundThread = new Thread(BackgroundWorkerThread);
             backgroundThreadExit = new ManualResetEvent(false);
             StartPosition = new Vector2(-GameData.transition.Width, 0);
@@ -154,9 +152,8 @@ namespace PearlMania
             TransitionTexture = transitionTexture;
             ControllingScreenPosition = controllingScreenPosition;
 
-            // Create our background worker thread, which will load the other
-            // game screens without blocking the UI thread so we can keep
-            // animating our load screen animation.
+            // Create our background worker thread. It is not started: only the game thread may
+            // draw, so the load screen animation stops while the other game screens load.
             backgroundThread = new Thread(BackgroundWorkerThread);
             backgroundThreadExit = new ManualResetEvent(false);
             StartPosition = new Vector2(-GameData.transition.Width, 0);

@@ -37,24 +37,29 @@ namespace PearlMania
                     round.Score = Globals.Score;
                     round.playerName = ProfileSignIn.Gamertag[0] ?? "";
                 }
-                if (Globals.currentStage == saveData.StageData.GetLength(0) && Globals.currentRound == saveData.StageData.GetLength(1))
+                bool lastRound = Globals.currentStage == saveData.StageData.GetLength(0) && Globals.currentRound == saveData.StageData.GetLength(1);
+                if (lastRound)
                 {
                     saveData.GameComplete = true;
                     Globals.PlayCreditsWhenGameComplete = true;
-                    Globals.memoryCard.StartSavePlayerDataThread(ProfileSignIn.Players[0], "PerlMania", "SaveData.sav");
-                    LoadingStateScreen.Load(screenManager, false, true, null, GameData.mainMenuBackGround, new Vector2(-642, -362), new Credits());
-                    return;
                 }
-                // The round after the tenth is the first round of the next stage.
-                if (Globals.currentRound == saveData.StageData.GetLength(1))
+                else
                 {
-                    Globals.currentStage++;
-                    Globals.currentRound = 0;
+                    // The round after the tenth is the first round of the next stage.
+                    if (Globals.currentRound == saveData.StageData.GetLength(1))
+                    {
+                        Globals.currentStage++;
+                        Globals.currentRound = 0;
+                    }
+                    Globals.currentRound++;
+                    saveData.StageData[Globals.currentStage - 1, Globals.currentRound - 1].Unlocked = true;
                 }
-                Globals.currentRound++;
-                saveData.StageData[Globals.currentStage - 1, Globals.currentRound - 1].Unlocked = true;
                 Globals.memoryCard.StartSavePlayerDataThread(ProfileSignIn.Players[0], "PerlMania", "SaveData.sav");
-                if (nextRound)
+                if (lastRound)
+                {
+                    LoadingStateScreen.Load(screenManager, false, true, null, GameData.mainMenuBackGround, new Vector2(-642, -362), new Credits());
+                }
+                else if (nextRound)
                 {
                     // As level select does: the top score is the better of the saved and target scores.
                     List<LevelData> targets = EngineResources.content.Load<List<LevelData>>("Xml\\SaveData");
