@@ -168,7 +168,7 @@ namespace PearlMania
         public override void Draw(GameTime gameTime)
         {
             // Clear the screen
-            EngineResources.graphicsManager.GraphicsDevice.Clear(new Color(179f, 198f, 277f, 255f));
+            EngineResources.graphicsManager.GraphicsDevice.Clear(new Color(179, 198, 277, 255));
 
             {// Draw the background
                 EngineResources.spriteBatch.Begin(SpriteBlendMode.AlphaBlend);

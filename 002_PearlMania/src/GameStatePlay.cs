@@ -227,7 +227,7 @@ namespace PearlMania
         public override void Draw(GameTime gameTime)
         {
             // Colour bytes are clamped, so the blue value 277 is taken as 255.
-            SplashEngine.EngineResources.graphicsManager.GraphicsDevice.Clear(new Color(179f, 198f, 277f, 255f));
+            SplashEngine.EngineResources.graphicsManager.GraphicsDevice.Clear(new Color(179, 198, 277, 255));
 
             Globals.WarpComponent.RenderDisplacement();
 

@@ -23,8 +23,9 @@ namespace PearlMania
         private static bool threadIsAlive = false;
         /// <summary>
         /// Worker body, run once on myThread. Every GameData field it fills is read by other code
-        /// only after completed is true, so nothing here may be moved behind that flag. Each load
-        /// is followed by one Globals.amountLoaded increment, which is what moves the progress bar.
+        /// only after completed is true; UpdateLoad then loads the menu level on the game thread.
+        /// Each load is followed by one Globals.amountLoaded increment, which is what moves the
+        /// progress bar.
         /// </summary>
         private static ThreadStart loadGameAssets = delegate()
         {
@@ -387,8 +388,8 @@ namespace PearlMania
             // Do garbage cleaning at this point.
             System.GC.Collect();
             // Set as the very last statement, after the collection, so a true value means every
-            // field above has been assigned and the progress count has reached its final value.
-            // UpdateLoad uses this flag to end the thread.
+            // field above has been assigned and counted. UpdateLoad uses this flag to end the
+            // thread, then adds the menu level's three increments.
             completed = true;
         #endregion
         };
@@ -422,7 +423,7 @@ namespace PearlMania
                     Globals.loading = true;
                     // This is the total the progress bar divides Globals.amountLoaded by. For
                     // example, 64 items loaded out of 128 shows half full. Keep this value equal
-                    // to the number of increments in the loader delegate.
+                    // to the number of increments in the loader delegate and UpdateLoad.
                     Globals.amountToLoad = 128;
                 }
             }

@@ -54,8 +54,8 @@ namespace PearlMania
         GraphicsDevice graphicsDevice;
         NetworkSession networkSession;
         /// <summary>
-        /// Base time for the GameTime values the worker builds; captured just before the worker
-        /// starts.
+        /// Base time for the GameTime values the worker would build; captured when the load is
+        /// performed.
         /// </summary>
         GameTime loadStartTime;
         TimeSpan loadAnimationTimer;

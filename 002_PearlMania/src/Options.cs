@@ -461,7 +461,7 @@ namespace PearlMania
         public override void Draw(GameTime gameTime)
         {
             // The blue value is above 255. This Color constructor clamps it to 255.
-            SplashEngine.EngineResources.graphicsManager.GraphicsDevice.Clear(new Color(179f, 198f, 277f, 255f));
+            SplashEngine.EngineResources.graphicsManager.GraphicsDevice.Clear(new Color(179, 198, 277, 255));
             SplashEngine.EngineResources.spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
 
             SplashEngine.EngineResources.spriteBatch.Draw(GameData.menuFloor, Vector2.Zero, Color.White);

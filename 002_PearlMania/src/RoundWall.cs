@@ -21,7 +21,7 @@ namespace PearlMania
         public override void Initialize(Player p)
         {
             base.Initialize(p);
-            // Relies on wall types being consecutive in ObjectType from WallConcrete to WallGlass.
+            // Relies on wall types being consecutive in ObjectType from wall_ultrabounce_round_S to wall_ultrabounce_round_L.
             if (objType >= (int)ObjectType.wall_ultrabounce_round_S && objType <= (int)ObjectType.wall_ultrabounce_round_L)
             {
                 dampeningFactor = 1.8f;

@@ -249,7 +249,7 @@ namespace PearlMania
         XNA2dCamera myCam;
         public override void Draw(GameTime gameTime)
         {
-            EngineResources.graphicsManager.GraphicsDevice.Clear(new Color(179f, 198f, 277f, 255f));
+            EngineResources.graphicsManager.GraphicsDevice.Clear(new Color(179, 198, 277, 255));
             // The background is drawn through the zoomed camera, while the second batch below
             // draws in screen space.
             EngineResources.spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, myCam.ViewTransformationMatrix());
