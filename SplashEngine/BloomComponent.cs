@@ -7,14 +7,20 @@ namespace SplashEngine
 {
     public class BloomComponent : DrawableGameComponent
     {
+        private BloomSettings settings;
+
         /// <summary>The live settings: a copy of preset 0, so writing to it leaves the presets alone.</summary>
-        public BloomSettings Settings { get; set; }
+        public BloomSettings Settings
+        {
+            get { return settings; }
+            set { settings = value; }
+        }
 
         public BloomComponent(Game game)
             : base(game)
         {
             BloomSettings preset = BloomSettings.PresetSettings[0];
-            Settings = new BloomSettings(preset.BloomThreshold, preset.BlurAmount, preset.BloomIntensity,
+            settings = new BloomSettings(preset.BloomThreshold, preset.BlurAmount, preset.BloomIntensity,
                 preset.BaseIntensity, preset.BloomSaturation, preset.BaseSaturation);
         }
     }

@@ -23,12 +23,30 @@ namespace SplashEngine
     {
         bool otherScreenHasFocus;
         internal bool isExiting;
+        TimeSpan transitionOnTime = TimeSpan.Zero;
+        TimeSpan transitionOffTime = TimeSpan.Zero;
+        float transitionPosition = 1;
+        ScreenState screenState = ScreenState.TransitionOn;
+        ScreenManager screenManager;
+        PlayerIndex? controllingPlayer;
 
-        public TimeSpan TransitionOnTime { get; protected set; } = TimeSpan.Zero;
+        public TimeSpan TransitionOnTime
+        {
+            get { return transitionOnTime; }
+            protected set { transitionOnTime = value; }
+        }
 
-        public TimeSpan TransitionOffTime { get; protected set; } = TimeSpan.Zero;
+        public TimeSpan TransitionOffTime
+        {
+            get { return transitionOffTime; }
+            protected set { transitionOffTime = value; }
+        }
 
-        public float TransitionPosition { get; protected set; } = 1;
+        public float TransitionPosition
+        {
+            get { return transitionPosition; }
+            protected set { transitionPosition = value; }
+        }
 
         /// <summary>
         /// 0 when fully off, 255 when fully on.
@@ -38,7 +56,11 @@ namespace SplashEngine
             get { return (int)(255 - TransitionPosition * 255); }
         }
 
-        public ScreenState ScreenState { get; protected set; } = ScreenState.TransitionOn;
+        public ScreenState ScreenState
+        {
+            get { return screenState; }
+            protected set { screenState = value; }
+        }
 
         /// <summary>
         /// True while this screen has the focus and is coming on or on.
@@ -52,9 +74,17 @@ namespace SplashEngine
             }
         }
 
-        public ScreenManager ScreenManager { get; internal set; }
+        public ScreenManager ScreenManager
+        {
+            get { return screenManager; }
+            internal set { screenManager = value; }
+        }
 
-        public PlayerIndex? ControllingPlayer { get; internal set; }
+        public PlayerIndex? ControllingPlayer
+        {
+            get { return controllingPlayer; }
+            internal set { controllingPlayer = value; }
+        }
 
         /// <summary>
         /// Called by the ScreenManager after LoadContent.

@@ -44,6 +44,7 @@ namespace SplashEngine
         protected bool active;
         protected Sprite sprite;
         protected SpriteAnimation spriteAnimation;
+        private Color color = Color.White;
 
         /// <summary>Read by BallPhysics (hence internal): the heavier object gives way less.</summary>
         protected internal float mass = 1f;
@@ -77,7 +78,11 @@ namespace SplashEngine
         }
 
         [ContentSerializerIgnore]
-        public Color Color { get; set; } = Color.White;
+        public Color Color
+        {
+            get { return color; }
+            set { color = value; }
+        }
 
         public Vector2 GetPosition()
         {

@@ -1,3 +1,5 @@
+// Stand-in for the engine's line-shape drawing: it draws nothing, and only the game's DrawPrimitives
+// methods, which nothing calls, reach it.
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

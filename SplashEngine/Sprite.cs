@@ -12,8 +12,20 @@ namespace SplashEngine
         public Texture2D texture;
         public Rectangle bounds;
 
-        public Vector2 Pos { get; set; }
-        public float Rotation { get; set; }
+        private Vector2 pos;
+        private float rotation;
+
+        public Vector2 Pos
+        {
+            get { return pos; }
+            set { pos = value; }
+        }
+
+        public float Rotation
+        {
+            get { return rotation; }
+            set { rotation = value; }
+        }
 
         public Sprite(Texture2D texture, Vector2 position)
         {
@@ -22,7 +34,7 @@ namespace SplashEngine
             {
                 bounds = texture.Bounds;
             }
-            Pos = position;
+            pos = position;
         }
     }
 }

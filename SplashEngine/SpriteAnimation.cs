@@ -7,8 +7,8 @@ namespace SplashEngine
     /// <summary>
     /// An animation cut from a sprite sheet. Frames are cut row-major: frame i is at column
     /// i % columns and row i / columns, with columns = sheet width / frame width. The declared
-    /// frame count is the range Reset and PlayLoop() play; SetFrame may go beyond it as long as
-    /// the sheet holds the frame.
+    /// frame count is the range Reset and PlayLoop() play; SetFrame may go beyond it to any frame
+    /// the sheet holds.
     ///
     /// Nothing updates an animation on its own: it moves on when it is drawn, by the time of
     /// EngineResources.gameTime, once per game frame however often it is drawn in that frame.
@@ -21,7 +21,6 @@ namespace SplashEngine
         private Vector2 frameSize;
         private int frameCount;
         private int columns;
-        private int sheetFrames;
 
         private int currentFrame;
         private int firstFrame;
@@ -29,6 +28,7 @@ namespace SplashEngine
         private int framesPerSecond = 30;
         private float frameTimer;
         private TimeSpan lastAdvanced;
+        private bool active;
 
         /// <summary>True while the animation moves on; a one-shot play sets it false on its last frame.</summary>
         public bool play;
@@ -43,10 +43,8 @@ namespace SplashEngine
             this.frameSize = frameSize;
             this.frameCount = frameCount;
             columns = texture.Width / (int)frameSize.X;
-            sheetFrames = columns * (texture.Height / (int)frameSize.Y);
-            CheckFrame(frameCount - 1);
             endFrame = frameCount;
-            Active = true;
+            active = true;
         }
 
         /// <summary>
@@ -58,7 +56,6 @@ namespace SplashEngine
             frameSize = other.frameSize;
             frameCount = other.frameCount;
             columns = other.columns;
-            sheetFrames = other.sheetFrames;
             currentFrame = other.currentFrame;
             firstFrame = other.firstFrame;
             endFrame = other.endFrame;
@@ -67,7 +64,7 @@ namespace SplashEngine
             lastAdvanced = other.lastAdvanced;
             play = other.play;
             loop = other.loop;
-            Active = other.Active;
+            active = other.active;
         }
 
         /// <summary>The size of one frame.</summary>
@@ -83,7 +80,11 @@ namespace SplashEngine
         }
 
         /// <summary>An inactive animation is not drawn.</summary>
-        public bool Active { get; set; }
+        public bool Active
+        {
+            get { return active; }
+            set { active = value; }
+        }
 
         /// <summary>Back to frame 0, stopped, not looping, over the declared frames.</summary>
         public void Reset()
@@ -112,7 +113,6 @@ namespace SplashEngine
         {
             firstFrame = (int)startFrame.Y * columns + (int)startFrame.X;
             endFrame = firstFrame + count;
-            CheckFrame(endFrame - 1);
             currentFrame = firstFrame;
             frameTimer = 0;
             play = true;
@@ -121,7 +121,6 @@ namespace SplashEngine
 
         public void SetFrame(int frame)
         {
-            CheckFrame(frame);
             currentFrame = frame;
         }
 
@@ -136,7 +135,7 @@ namespace SplashEngine
         /// </summary>
         public void Draw(Vector2 position, Color color, float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
         {
-            if (!Active)
+            if (!active)
             {
                 return;
             }
@@ -188,14 +187,6 @@ namespace SplashEngine
                     play = false;
                     frameTimer = 0;
                 }
-            }
-        }
-
-        private void CheckFrame(int frame)
-        {
-            if (frame < 0 || frame >= sheetFrames)
-            {
-                throw new ArgumentOutOfRangeException("frame", frame, "The sprite sheet holds " + sheetFrames + " frames.");
             }
         }
     }

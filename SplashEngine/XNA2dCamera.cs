@@ -8,7 +8,13 @@ namespace SplashEngine
     /// </summary>
     public class XNA2dCamera
     {
-        public Vector2 Zoom { get; set; } = Vector2.One;
+        private Vector2 zoom = Vector2.One;
+
+        public Vector2 Zoom
+        {
+            get { return zoom; }
+            set { zoom = value; }
+        }
 
         public XNA2dCamera()
         {

@@ -13,12 +13,21 @@ namespace Microsoft.Xna.Framework.GamerServices
 {
     public static class Guide
     {
+        static bool isTrialMode = true;
+
         /// <summary>
         /// The game is unpaid; only the tests change this.
         /// </summary>
-        public static bool IsTrialMode { get; internal set; } = true;
+        public static bool IsTrialMode
+        {
+            get { return isTrialMode; }
+            internal set { isTrialMode = value; }
+        }
 
-        public static bool IsVisible => false;
+        public static bool IsVisible
+        {
+            get { return false; }
+        }
 
         /// <summary>
         /// Nobody is signed in, so the marketplace refuses, as XNA did.
@@ -45,9 +54,20 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     public class Gamer
     {
-        public static SignedInGamerCollection SignedInGamers { get; } = new SignedInGamerCollection();
+        static SignedInGamerCollection signedInGamers = new SignedInGamerCollection();
 
-        public string Gamertag { get; }
+        public static SignedInGamerCollection SignedInGamers
+        {
+            get { return signedInGamers; }
+        }
+
+        /// <summary>
+        /// Nobody is signed in, so no gamer has a tag.
+        /// </summary>
+        public string Gamertag
+        {
+            get { return null; }
+        }
 
         public IAsyncResult BeginGetProfile(AsyncCallback callback, object state)
         {
@@ -69,12 +89,18 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// <summary>
         /// Nobody is signed in on any controller.
         /// </summary>
-        public SignedInGamer this[PlayerIndex index] => null;
+        public SignedInGamer this[PlayerIndex index]
+        {
+            get { return null; }
+        }
     }
 
     public class GamerProfile
     {
-        public Texture2D GamerPicture { get; }
+        public Texture2D GamerPicture
+        {
+            get { return null; }
+        }
     }
 
     public class GamerServicesComponent : GameComponent
@@ -89,16 +115,34 @@ namespace Microsoft.Xna.Framework.GamerServices
     /// </summary>
     class CompletedAsyncResult : IAsyncResult
     {
+        object asyncState;
+        WaitHandle asyncWaitHandle = new ManualResetEvent(true);
+
         public CompletedAsyncResult(AsyncCallback callback, object state)
         {
-            AsyncState = state;
+            asyncState = state;
             if (callback != null)
                 callback(this);
         }
 
-        public object AsyncState { get; }
-        public WaitHandle AsyncWaitHandle { get; } = new ManualResetEvent(true);
-        public bool CompletedSynchronously => true;
-        public bool IsCompleted => true;
+        public object AsyncState
+        {
+            get { return asyncState; }
+        }
+
+        public WaitHandle AsyncWaitHandle
+        {
+            get { return asyncWaitHandle; }
+        }
+
+        public bool CompletedSynchronously
+        {
+            get { return true; }
+        }
+
+        public bool IsCompleted
+        {
+            get { return true; }
+        }
     }
 }

@@ -4,7 +4,10 @@ namespace Microsoft.Xna.Framework.Net
 {
     public class NetworkSession
     {
-        public NetworkSessionState SessionState { get; }
+        public NetworkSessionState SessionState
+        {
+            get { return NetworkSessionState.Ended; }
+        }
 
         public void Update()
         {

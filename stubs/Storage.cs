@@ -8,7 +8,10 @@ namespace Microsoft.Xna.Framework.Storage
 {
     public class StorageDevice
     {
-        public bool IsConnected => true;
+        public bool IsConnected
+        {
+            get { return true; }
+        }
 
         public StorageContainer OpenContainer(string titleName)
         {
@@ -27,12 +30,17 @@ namespace Microsoft.Xna.Framework.Storage
     /// </summary>
     public class StorageContainer : IDisposable
     {
+        string path;
+
         internal StorageContainer(string path)
         {
-            Path = path;
+            this.path = path;
         }
 
-        public string Path { get; }
+        public string Path
+        {
+            get { return path; }
+        }
 
         public void Dispose()
         {

@@ -1,4 +1,5 @@
-// Stand-in for the XNA 3.1 framework members MonoGame 3.8.6 lacks: each one is handed on to MonoGame.
+// Stand-in for the XNA 3.1 framework members MonoGame 3.8.6 lacks: each one is handed on to MonoGame,
+// but SetProcessorAffinity (Xbox 360 only), which does nothing.
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -7,7 +8,6 @@ namespace Microsoft.Xna.Framework.Graphics
 {
     public enum SpriteBlendMode
     {
-        None,
         AlphaBlend,
         Additive
     }
@@ -21,16 +21,13 @@ namespace Microsoft.Xna.Framework.Graphics
     public static class XnaCompat
     {
         /// <summary>
-        /// XNA 3.1 alpha blending was non-premultiplied; None drew without blending.
+        /// XNA 3.1 alpha blending was non-premultiplied.
         /// </summary>
         public static BlendState ToBlendState(this SpriteBlendMode blendMode)
         {
-            switch (blendMode)
-            {
-                case SpriteBlendMode.AlphaBlend: return BlendState.NonPremultiplied;
-                case SpriteBlendMode.Additive: return BlendState.Additive;
-                default: return BlendState.Opaque;
-            }
+            if (blendMode == SpriteBlendMode.Additive)
+                return BlendState.Additive;
+            return BlendState.NonPremultiplied;
         }
 
         public static void Begin(this SpriteBatch spriteBatch, SpriteBlendMode blendMode)
@@ -67,7 +64,10 @@ namespace Microsoft.Xna.Framework.Graphics
             /// <summary>
             /// MonoGame keeps no separate real-time clock.
             /// </summary>
-            public TimeSpan TotalRealTime => gameTime.TotalGameTime;
+            public TimeSpan TotalRealTime
+            {
+                get { return gameTime.TotalGameTime; }
+            }
         }
 
         extension(Color)
@@ -75,7 +75,10 @@ namespace Microsoft.Xna.Framework.Graphics
             /// <summary>
             /// White with alpha 0 (MonoGame's Color.Transparent is black with alpha 0).
             /// </summary>
-            public static Color TransparentWhite => new Color(255, 255, 255, 0);
+            public static Color TransparentWhite
+            {
+                get { return new Color(255, 255, 255, 0); }
+            }
         }
     }
 }

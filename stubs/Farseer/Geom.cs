@@ -28,7 +28,6 @@ namespace FarseerGames.FarseerPhysics.Collisions
     // Separation is negative by the overlap.
     public class Contact
     {
-        public Vector2 Position;
         public Vector2 Normal;
         public float Separation;
 

@@ -31,7 +31,6 @@ namespace FarseerGames.FarseerPhysics
 
         internal List<Body> bodies = new List<Body>();
         internal List<Geom> geoms = new List<Geom>();
-        List<Controller> controllers = new List<Controller>();
 
         public PhysicsSimulator()
         {
@@ -44,7 +43,6 @@ namespace FarseerGames.FarseerPhysics
 
         public void Add(Controller controller)
         {
-            controllers.Add(controller);
         }
 
         // A sub-step runs: contacts are found where the bodies are now and shown to the
@@ -144,7 +142,7 @@ namespace FarseerGames.FarseerPhysics
                 if (overlap <= 0)
                     return null;
                 Vector2 normal = distance > 0 ? d / distance : Vector2.UnitX;
-                return NewContact(a, b, a.body.Position + normal * a.radius, normal, -overlap);
+                return NewContact(a, b, normal, -overlap);
             }
             if (a.isCircle != b.isCircle)
             {
@@ -187,29 +185,25 @@ namespace FarseerGames.FarseerPhysics
                 if (dx < dy)
                 {
                     normal = new Vector2(local.X < 0 ? -1 : 1, 0);
-                    closest.X = normal.X * half.X;
                     overlap = circle.radius + dx;
                 }
                 else
                 {
                     normal = new Vector2(0, local.Y < 0 ? -1 : 1);
-                    closest.Y = normal.Y * half.Y;
                     overlap = circle.radius + dy;
                 }
             }
             if (overlap <= 0)
                 return null;
             Matrix toWorld = Matrix.CreateRotationZ(box.body.Rotation);
-            return NewContact(box, circle, box.body.Position + Vector2.Transform(closest, toWorld),
-                Vector2.TransformNormal(normal, toWorld), -overlap);
+            return NewContact(box, circle, Vector2.TransformNormal(normal, toWorld), -overlap);
         }
 
-        static Contact NewContact(Geom first, Geom second, Vector2 position, Vector2 normal, float separation)
+        static Contact NewContact(Geom first, Geom second, Vector2 normal, float separation)
         {
             Contact contact = new Contact();
             contact.first = first;
             contact.second = second;
-            contact.Position = position;
             contact.Normal = normal;
             contact.Separation = separation;
             return contact;
