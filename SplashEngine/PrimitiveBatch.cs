@@ -1,5 +1,4 @@
-// Stand-in for the engine's line-shape drawing: it draws nothing, and only the game's DrawPrimitives
-// methods, which nothing calls, reach it.
+// Stand-in for line-shape drawing: it draws nothing; only DrawPrimitives, which nothing calls, reaches it.
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
