@@ -70,7 +70,10 @@ namespace PearlMania.Tests
             error?.Throw();
         }
 
-        public string SaveFile => Path.Combine(SaveDir, "PerlMania", "SaveData.sav");
+        public string SaveFile
+        {
+            get { return Path.Combine(SaveDir, "PerlMania", "SaveData.sav"); }
+        }
 
         public void DeleteSave()
         {
@@ -78,7 +81,10 @@ namespace PearlMania.Tests
                 File.Delete(SaveFile);
         }
 
-        public GameScreen Top => Screens.GetScreens().LastOrDefault();
+        public GameScreen Top
+        {
+            get { return Screens.GetScreens().LastOrDefault(); }
+        }
 
         public void Step()
         {
@@ -134,11 +140,11 @@ namespace PearlMania.Tests
         }
 
         /// <summary>Level select on its first round, as the main menu's Play goal opens it.</summary>
-        public void LevelSelect()
+        public LevelSelect LevelSelect()
         {
             Globals.MainMenuActive = false;
             Globals.currentStage = Globals.currentRound = 0;
-            Go(new LevelSelect());
+            return Go(new LevelSelect());
         }
 
         /// <summary>The main menu, once its title has faded and the player has control.</summary>
@@ -193,24 +199,27 @@ namespace PearlMania.Tests
             pearl._circleBody.ResetDynamics();
         }
 
-        public static T Field<T>(object o, string name) =>
-            (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        public static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        }
 
-        /// <summary>The colour the screen draws at one spot.</summary>
+        /// <summary>
+        /// The colour the screen draws at one spot. Read from the back buffer, since level select
+        /// draws its preview into a target of its own and then goes back to the back buffer.
+        /// </summary>
         public Color Pixel(GameScreen screen, int x, int y)
         {
             Color[] pixel = new Color[1];
-            using (RenderTarget2D target = new RenderTarget2D(Game.GraphicsDevice, 1280, 720))
-            {
-                Game.GraphicsDevice.SetRenderTarget(target);
-                screen.Draw(EngineResources.gameTime);
-                Game.GraphicsDevice.SetRenderTarget(null);
-                target.GetData(0, new Rectangle(x, y, 1, 1), pixel, 0, 1);
-            }
+            screen.Draw(EngineResources.gameTime);
+            Game.GraphicsDevice.GetBackBufferData(new Rectangle(x, y, 1, 1), pixel, 0, 1);
             return pixel[0];
         }
 
-        public void Dispose() => work.CompleteAdding();
+        public void Dispose()
+        {
+            work.CompleteAdding();
+        }
     }
 
     [CollectionDefinition("game")]
