@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using SplashEngine;
 using Xunit;
@@ -161,6 +160,14 @@ namespace PearlMania.Tests
             Go(new TitleScreen());
             Press(Keys.Enter);
             Until<MainMenu>();
+        }
+
+        /// <summary>In a round: B gets the bomb, B places it where it is, B sets it off.</summary>
+        public void Blast()
+        {
+            Press(Keys.B);
+            Press(Keys.B);
+            Press(Keys.B);
         }
 
         /// <summary>

@@ -122,9 +122,7 @@ namespace PearlMania.Tests
                 Player player = Field<Player>(play, "player");
                 Pearl pearl = Field<PearlManager>(play, "pearlManager").Pearls.Single();
                 float startX = pearl._circleBody.Position.X;
-                g.Press(Keys.B);
-                g.Press(Keys.B);
-                g.Press(Keys.B);
+                g.Blast();
                 Assert.Equal("9", Globals.NumberOfBombsString);
                 g.Seconds(0.3);
                 Assert.True(pearl._circleBody.Position.X > startX + 20, "the blast from the centre sends the pearl right");
@@ -156,9 +154,7 @@ namespace PearlMania.Tests
                 Player player = Field<Player>(play, "player");
                 Pearl pearl = Field<PearlManager>(play, "pearlManager").Pearls.Single();
                 Vector2 start = pearl._circleBody.Position;
-                g.Press(Keys.B);
-                g.Press(Keys.B);
-                g.Press(Keys.B);
+                g.Blast();
                 g.Until(() => pearl._circleBody.Position != start, 2, "the blast moves the pearl");
                 g.Press(Keys.Enter);
                 Assert.True(player.Paused);
@@ -184,9 +180,7 @@ namespace PearlMania.Tests
                 GameStatePlay play = g.Round(1, 1);
                 Player player = Field<Player>(play, "player");
                 Globals.NumberOfBombs = 1;
-                g.Press(Keys.B);
-                g.Press(Keys.B);
-                g.Press(Keys.B);
+                g.Blast();
                 g.Press(Keys.X);
                 Assert.True(Globals.gameOver);
                 g.Press(Keys.A);

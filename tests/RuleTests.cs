@@ -86,9 +86,7 @@ namespace PearlMania.Tests
                 Player player = Field<Player>(play, "player");
                 Pearl pearl = Field<PearlManager>(play, "pearlManager").Pearls.Single();
                 Vector2 start = pearl._circleBody.Position;
-                g.Press(Keys.B);
-                g.Press(Keys.B);
-                g.Press(Keys.B);
+                g.Blast();
                 g.Press(Keys.X);
                 g.Seconds(2);
                 Assert.False(Globals.gameOver);
@@ -105,15 +103,11 @@ namespace PearlMania.Tests
             g.Run(() =>
             {
                 g.Round(1, 1);
-                g.Press(Keys.B);
-                g.Press(Keys.B);
-                g.Press(Keys.B);
+                g.Blast();
                 g.Until(() => Globals.winner, 10, "the first round won");
                 // S1_L5: a pearl each side of the centre, each facing its goal.
                 g.Round(1, 5);
-                g.Press(Keys.B);
-                g.Press(Keys.B);
-                g.Press(Keys.B);
+                g.Blast();
                 g.Until(() => Globals.gameFinished, 10, "both potted");
                 g.Seconds(1);
                 Assert.False(Globals.winner, "the bonus plays before the win");
