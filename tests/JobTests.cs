@@ -177,8 +177,11 @@ namespace PearlMania.Tests
         {
             g.Run(() =>
             {
+                // A new player's first round, so the tutorial runs.
+                ProfileSignIn.Players[0] = new Player(PlayerIndex.One);
                 GameStatePlay play = g.Round(1, 1);
                 Player player = Field<Player>(play, "player");
+                Assert.NotNull(Field<TutorialMode>(play, "tutorialMode"));
                 Globals.NumberOfBombs = 1;
                 g.Blast();
                 g.Press(Keys.X);
@@ -186,9 +189,12 @@ namespace PearlMania.Tests
                 g.Press(Keys.A);
                 g.Until(() => player.gameOverScreen.Active, 3, "game over box up");
                 g.Press(Keys.Right);
+                // The profile no longer calls for the tutorial when the round starts again.
+                ProfileSignIn.Players[0].saveData.StageData[0, 1].Unlocked = true;
                 g.Press(Keys.A);
 
                 Assert.NotSame(player, Field<Player>(play, "player"));
+                Assert.Null(Field<TutorialMode>(play, "tutorialMode"));
                 Assert.False(Globals.gameOver);
                 Assert.Equal(10, Globals.NumberOfBombs);
                 Assert.Equal(1, Globals.NumberOfPerls);

@@ -45,9 +45,14 @@ namespace PearlMania
 
         public override void Initialize()
         {
-
+            // A restart runs this again: the last run's camera is let go and its tutorial dropped.
+            if (myCam != null)
+            {
+                myCam.Dispose();
+            }
             myCam = new XNA2dCamera();
             player = new Player(myCam, ProfileSignIn.Players[0].Input.GetPlayerIndex());
+            tutorialMode = null;
             // The tutorial runs on a fresh profile, where the first stage has no score and the
             // next two are locked, or when the tutorial is switched on.
             if((ProfileSignIn.Players[0].saveData.StageData[0, 0].Score == 0 &&
