@@ -19,8 +19,8 @@ namespace SplashEngine
     }
 
     /// <summary>
-    /// A line shape drawn through a PrimitiveBatch. The game declares shape fields but never
-    /// builds a shape or gives one points, so a shape has nothing to draw.
+    /// A line shape drawn through a PrimitiveBatch. The game makes its shapes empty and never
+    /// gives one points, so a shape has nothing to draw.
     /// </summary>
     public class PrimitiveShape
     {

@@ -86,8 +86,12 @@ namespace PearlMania.Tests
             g.Run(() =>
             {
                 g.Menu();
+                int trails = g.Game.Components.OfType<PerlMoveParticle>().Count();
                 g.Press(Keys.Delete);
                 g.Until<TitleScreen>();
+                // Coming back makes the menu pearls ready again, in place of their trails.
+                g.Menu();
+                Assert.Equal(trails, g.Game.Components.OfType<PerlMoveParticle>().Count());
             });
         }
 

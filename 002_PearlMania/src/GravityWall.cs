@@ -44,7 +44,7 @@ namespace PearlMania
             Dimentions.X = 68f;
 
             // Each wall registers its own particle component with the game, so every wall adds one
-            // component.
+            // component; UnLoadContent removes it.
             gravParticle = new GravityParticle(1);
             EngineResources.game.Components.Add(gravParticle);
             gravParticle.SetTexture(GameData.gravityPart,1);
@@ -53,6 +53,12 @@ namespace PearlMania
             // A frame time of zero keeps the gravity animation still until a pull sets a speed.
             gravityAnimation.SetFrameTime(0);
 
+        }
+
+        public override void UnLoadContent()
+        {
+            EngineResources.game.Components.Remove(gravParticle);
+            base.UnLoadContent();
         }
 
         private void BounceAnim()

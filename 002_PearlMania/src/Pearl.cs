@@ -81,7 +81,7 @@ namespace PearlMania
         private float targetRotation = 0.0f;            //This is the rotation the directionals will be facing   
         private bool outsideFloor = false;              //This is used to know if the perl is outside the floor or not        
 
-        public PrimitiveShape primativeShape;   // this is the shapre for the primitive pearl        
+        public PrimitiveShape primativeShape = new PrimitiveShape();   // this is the shapre for the primitive pearl        
 
         private float resetTimer = 0.0f;        //This is used to reset the level if perls are stuck
         private float resetTime = 2.0f;         //This is the time until the perls reset position, time to not move
@@ -189,15 +189,15 @@ namespace PearlMania
         /// </summary>
         public void Initialize()
         {
-            // Each call adds 500 more dot marks and 20 more scorch marks to the dead pools. The
-            // live lists are cleared below but are not returned to the pools.
-            for (int i = 0; i < 500; i++) //Scorch mark of dots
+            // The dead pools are topped up to 500 dot marks and 20 scorch marks. The live lists
+            // are cleared below and their marks are not returned to the pools.
+            for (int i = DeadDotMarks.Count; i < 500; i++) //Scorch mark of dots
             {
                 ExplosionMark mark = new ExplosionMark();
                 DeadDotMarks.Add(mark);
             }
 
-            for (int i = 0; i < 20; i++) // Scorch Make for pearl death
+            for (int i = DeadScorchMarks.Count; i < 20; i++) // Scorch Make for pearl death
             {
                 ExplosionMark mark = new ExplosionMark();
                 DeadScorchMarks.Add(mark);
@@ -260,6 +260,10 @@ namespace PearlMania
             animTime = EngineResources.random.Next(5, 10);         //This is the time until the perl animates, creating a ball roll effect        
             targetRotation = 0.0f;
 
+            // A pearl made ready again lets go of its last trail systems before adding new ones.
+            EngineResources.game.Components.Remove(moveParticleBig);
+            EngineResources.game.Components.Remove(moveParticleMid);
+            EngineResources.game.Components.Remove(moveParticleSmall);
             moveParticleBig = new PerlMoveParticle(1);
             EngineResources.game.Components.Add(moveParticleBig);
             moveParticleBig.SetTexture(GameData.perl_part_big, 1);

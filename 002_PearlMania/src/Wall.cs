@@ -34,7 +34,7 @@ namespace PearlMania
         private Obj bottomLeftC = new Obj();
 
         PrimitiveBatch pBatch = new PrimitiveBatch(EngineResources.graphicsManager.GraphicsDevice);
-        PrimitiveShape primativeShape;
+        PrimitiveShape primativeShape = new PrimitiveShape();
         SpriteAnimation bounceAnimation;
 
         List<Pearl> hitPearls = new List<Pearl>();
@@ -103,9 +103,7 @@ namespace PearlMania
             // hitPearls are parallel lists and must stay the same length.
             for ( int i = hitTimer.Count - 1; i >= 0; i--)
             {
-                // Milliseconds is only the millisecond part of the elapsed time, so a frame of a
-                // second or longer adds less than its full length.
-                hitTimer[i] += (float)EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                hitTimer[i] += (float)EngineResources.gameTime.ElapsedGameTime.TotalMilliseconds / 1000f;
 
                 // An entry is dropped once it is older than 0.1 s, e.g. about seven frames at 60
                 // fps.
