@@ -76,9 +76,11 @@ namespace PearlMania
         /// <param name="forceSingleThreaded">if set to <c>true</c> [force single threaded].</param>
         public void Iterate(GameTime gameTime, bool forceSingleThreaded)
         {
-            // This flag is shared with the worker thread, which clears it after each Think.
+            // This flag is shared with the worker thread; each Iterate sets it for its own step.
             _forceSingleThreaded = forceSingleThreaded;
             _iterateParam = new IterateParam(gameTime);
+            // Busy from here, so a BlockUntilIdle straight after this waits for the step.
+            _idleEvent.Reset();
             // Signals the worker even in single-threaded mode; the worker then skips the physics
             // step because the flag is set.
             _processEvent.Set();
@@ -110,8 +112,8 @@ namespace PearlMania
         }
 
         /// <summary>
-        /// Calls DoThinkPhysics() only if we are running multithreded. Also check to see if we should force
-        /// single threaded behavior and if so sets the flag (flag is reset after this call.)
+        /// Calls DoThinkPhysics() only if we are running multithreded and the last Iterate did not
+        /// force single threaded behavior; that caller runs the step itself.
         /// </summary>
         private void Think()
         {
@@ -119,8 +121,6 @@ namespace PearlMania
             {
                 DoThinkPhysics();
             }
-            // Forcing single-threaded lasts for one iteration only.
-            _forceSingleThreaded = false;
         }
 
 
@@ -132,10 +132,10 @@ namespace PearlMania
             _idleEvent.Reset();
             // Elapsed time is capped at 100 ms, so a long frame advances the simulation at most
             // 0.1 seconds.
-            _physicsSimulator.Update(Math.Min(_iterateParam.GameTime.ElapsedGameTime.Milliseconds, 100) * .001f);
+            _physicsSimulator.Update((float)Math.Min(_iterateParam.GameTime.ElapsedGameTime.TotalMilliseconds, 100) * .001f);
             // While paused or after the game ends, the physics still steps but level objects and
-            // pearls are not updated.
-            if (!player.Paused && !player.endGame)
+            // pearls are not updated. Made without a player, only the physics steps.
+            if (player != null && !player.Paused && !player.endGame)
             {
                 if (levelMan != null)
                 {
