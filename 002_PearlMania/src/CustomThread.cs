@@ -30,7 +30,9 @@ namespace PearlMania
             catch (Exception e)
             {
 
-                // completed is set even on failure, so a waiting caller always stops waiting.
+                // completed is set even on failure, so a waiting caller always stops waiting;
+                // the no-save warning tells the player the save was lost.
+                MemoryCard.NoSave = true;
                 completed = true;
 
             }

@@ -8,6 +8,7 @@ using Microsoft.Xna.Framework.Input;
 using System.IO;
 using Microsoft.Xna.Framework.Storage;
 using System.Xml;
+using System.Security;
 using System.Threading;
 using SplashEngine;
 
@@ -123,7 +124,7 @@ namespace PearlMania
             // Disposing the container is what commits the write to the device.
             container.Dispose();
         }
-        static bool NoSave = false;
+        internal static bool NoSave = false;
         static float saveTimer = 0;
         static float saveTime=2;
         /// <summary>
@@ -194,7 +195,7 @@ namespace PearlMania
                     // Stage and level numbers are 1-based in the tags. StageData[0, 2] becomes
                     // S1_L3Score, S1_L3Name and S1_L3Unlocked.
                     data += "<S" + (i + 1) + "_L" + (j + 1) + "Score>" + thread.playerStats.StageData[i, j].Score + "</S" + (i + 1) + "_L" + (j + 1) + "Score> \r";
-                    data += "<S" + (i + 1) + "_L" + (j + 1) + "Name>" + thread.playerStats.StageData[i, j].playerName + "</S" + (i + 1) + "_L" + (j + 1) + "Name> \r";
+                    data += "<S" + (i + 1) + "_L" + (j + 1) + "Name>" + SecurityElement.Escape(thread.playerStats.StageData[i, j].playerName) + "</S" + (i + 1) + "_L" + (j + 1) + "Name> \r";
                     if (thread.playerStats.StageData[i, j].Unlocked)
                         data += "<S" + (i + 1) + "_L" + (j + 1) + "Unlocked>" + 1 + "</S" + (i + 1) + "_L" + (j + 1) + "Unlocked> \r";
                     else
@@ -238,14 +239,15 @@ namespace PearlMania
                 IAsyncResult result = Guide.BeginShowStorageDeviceSelector(null, null);
                 storageDevice = Guide.EndShowStorageDeviceSelector(result);
             }
-            // A disconnected device turns on the no-save warning and skips loading; the stats keep
-            // their current values.
-            if (!storageDevice.IsConnected)
+            // No device (the selector was cancelled) or a disconnected one turns on the no-save
+            // warning and skips loading; the stats keep their current values.
+            if (storageDevice == null || !storageDevice.IsConnected)
             {
                 MemoryCard.NoSave = true;
                 return;
             }
-            StorageContainer container;
+            StorageContainer container = null;
+            XmlTextReader textReader = null;
             try
             {
                 container = storageDevice.OpenContainer(gameTitle);
@@ -256,9 +258,10 @@ namespace PearlMania
             if (!File.Exists(filename))
             {
                 SavePlayerData(container, gameTitle, gameFile,thread);
+                container.Dispose();
                 return;
             }
-            XmlTextReader textReader = new XmlTextReader(filename);
+            textReader = new XmlTextReader(filename);
             // Stops the reader from resolving external resources named in the file.
             textReader.XmlResolver = null;
 
@@ -391,8 +394,9 @@ namespace PearlMania
             catch (Exception)
             {
                 // Any failure, including a value that is not a number, turns on the warning.
-                // Values read before the failure stay applied.
-                container = null;
+                // Values read before the failure stay applied; the file and container are let go.
+                if (textReader != null)
+                    textReader.Close();
                 NoSave = true;
             }
 
