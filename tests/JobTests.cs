@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using SaveDataExtension;
 using Xunit;
@@ -102,7 +103,11 @@ namespace PearlMania.Tests
             {
                 ProfileSignIn.Players[0] = new Player(PlayerIndex.One);
                 ProfileSignIn.Players[0].saveData.StageData[0, 1].Unlocked = true;
-                g.LevelSelect();
+                LevelSelect select = g.LevelSelect();
+                // The preview holds the round drawn on its floor, not only the black it is cleared to.
+                Color[] middle = new Color[1];
+                Field<Texture2D>(select, "levelTexture").GetData(0, new Rectangle(640, 360, 1, 1), middle, 0, 1);
+                Assert.NotEqual(Color.Black, middle[0]);
                 g.Press(Keys.Down);
                 g.Press(Keys.Down);
                 g.Press(Keys.Right);

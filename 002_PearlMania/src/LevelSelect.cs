@@ -787,7 +787,7 @@ namespace PearlMania
 
                 EngineResources.spriteBatch.Draw(footer, stageFooters[i], null,
                              new Color((byte)255, (byte)255, (byte)255, (byte)stages[i][0].alpha), 0,
-                             new Vector2(GetTexture(10 + i).Width / 2, GetTexture(10 + i).Height / 2), Scale, SpriteEffects.None, 1);
+                             new Vector2(footer.Width / 2, footer.Height / 2), Scale, SpriteEffects.None, 1);
 
 
                 // The player's stage total is drawn at y = 613 and the target total just below at
@@ -916,6 +916,8 @@ namespace PearlMania
             }
             catch (Exception ex)
             {
+                // A failed preview still hands the back buffer back to the main frame.
+                EngineResources.graphicsManager.GraphicsDevice.SetRenderTarget(0, null);
             }
         }
 
