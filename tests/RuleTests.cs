@@ -259,5 +259,20 @@ namespace PearlMania.Tests
                 Assert.Equal(new Vector2(1010, 360), Field<Body>(wall, "_rectangleBody").Position);
             });
         }
+
+        [Fact]
+        public void A_pearl_at_rest_against_a_boosting_wall_gets_no_push()
+        {
+            g.Run(() =>
+            {
+                // S3_L1: a boosting wall at (200, 360).
+                GameStatePlay play = g.Round(3, 1);
+                Wall wall = Field<LevelManager>(play, "levelManager").levelObjects.OfType<Wall>().Single();
+                Pearl pearl = Field<PearlManager>(play, "pearlManager").Pearls[0];
+                Put(pearl, wall.Position + new Vector2(40, 0));
+                g.Seconds(0.2);
+                Assert.False(float.IsNaN(pearl._circleBody.Position.X), "no NaN push from a pearl that was not moving");
+            });
+        }
     }
 }
