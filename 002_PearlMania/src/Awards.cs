@@ -102,7 +102,7 @@ namespace PearlMania
 
                 //if B, Back or A is pressed..
                 if (ProfileSignIn.Players[0].Input.isButtonPressed(Buttons.B)      || ProfileSignIn.Players[0].Input.isKeyPressed(Keys.B)  ||
-                       ProfileSignIn.Players[0].Input.isButtonPressed(Buttons.Back)  || ProfileSignIn.Players[0].Input.isKeyPressed(Keys.B) ||
+                       ProfileSignIn.Players[0].Input.isButtonPressed(Buttons.Back)  || ProfileSignIn.Players[0].Input.isKeyPressed(Keys.Delete) ||
                        ProfileSignIn.Players[0].Input.isButtonPressed(Buttons.A)     || ProfileSignIn.Players[0].Input.isKeyPressed(Keys.A))
                 {
                     // The background passed to the loading screen depends on Globals.randomOn; the

@@ -234,7 +234,7 @@ namespace PearlMania
                     float angleTo = MathHelper.ToDegrees(Geometry.GetAngleBetweenVectors(perlPosition, targetPosition));
                     float distanceTo = (targetPosition - perlPosition).Length();
 
-                    // The pearl steps a fixed 1.25 pixels per frame toward the target, so it
+                    // The pearl steps at most 1.25 pixels per frame toward the target, so it
                     // trails behind the real progress and catches up once loading stops advancing.
                     if (distanceTo > 0)
                     {
@@ -243,7 +243,7 @@ namespace PearlMania
                         dir = Vector2.Zero;
                         dir.X = (float)Math.Sin(MathHelper.ToRadians(-angleTo));
                         dir.Y = (float)Math.Cos(MathHelper.ToRadians(-angleTo));
-                        perlPosition += (dir * 1.25f);
+                        perlPosition += (dir * Math.Min(1.25f, distanceTo));
 
                     }
 

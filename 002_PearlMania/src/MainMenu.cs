@@ -226,6 +226,7 @@ namespace PearlMania
         }
         public override void UnloadContent()
         {
+            content.Unload();
             GC.Collect();
         }
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
@@ -393,7 +394,7 @@ namespace PearlMania
         public override void Draw(GameTime gameTime)
         {
             EngineResources.graphicsManager.GraphicsDevice.Clear
-                (new Color(179f, 198f, 277.0f, 255f));
+                (new Color(179, 198, 277, 255));
 
             Globals.WarpComponent.RenderDisplacement();
 

@@ -871,8 +871,7 @@ namespace PearlMania
                 temp.X = (float)Math.Sin(rotation);
                 temp.Y = -(float)Math.Cos(rotation);
 	        }
-            velocity += temp;
-            velocity *= speed;
+            velocity += temp * speed;
         }
         /// <summary>
         /// The concept unlock is set only when all five listed awards are unlocked. Nothing clears
