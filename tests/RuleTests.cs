@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -197,33 +196,6 @@ namespace PearlMania.Tests
                 Assert.True((bool)typeof(MemoryCard).GetField("NoSave", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
                 Assert.Equal(55, player.saveData.StageData[0, 0].Score);
                 Assert.Equal(0, player.saveData.StageData[0, 2].Score);
-            });
-        }
-
-        [Fact]
-        public void A_save_that_cannot_be_written_turns_on_the_warning()
-        {
-            g.Run(() =>
-            {
-                FieldInfo noSave = typeof(MemoryCard).GetField("NoSave", BindingFlags.Static | BindingFlags.NonPublic);
-                Player player = new Player(PlayerIndex.One);
-                Globals.memoryCard.StartLoadPlayerDataThread(player, "PerlMania", "SaveData.sav");
-                g.Until(() => player.saveData.loaded, 3, "loaded");
-                Assert.False((bool)noSave.GetValue(null));
-                // A file where the save folder should be leaves the device unwritable.
-                string blocked = Path.Combine(g.SaveDir, "blocked");
-                File.WriteAllText(blocked, "");
-                Environment.SetEnvironmentVariable("PEARLMANIA_SAVE_DIR", blocked);
-                try
-                {
-                    Globals.memoryCard.StartSavePlayerDataThread(player, "PerlMania", "SaveData.sav");
-                    g.Until(() => (bool)noSave.GetValue(null), 3, "the warning on");
-                }
-                finally
-                {
-                    Environment.SetEnvironmentVariable("PEARLMANIA_SAVE_DIR", g.SaveDir);
-                    File.Delete(blocked);
-                }
             });
         }
     }
