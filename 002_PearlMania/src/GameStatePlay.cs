@@ -45,6 +45,7 @@ namespace PearlMania
 
         public override void Initialize()
         {
+
             // A restart runs this again: the last run's camera is let go and its tutorial dropped.
             if (myCam != null)
             {
