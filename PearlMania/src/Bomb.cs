@@ -13,7 +13,7 @@ namespace PearlMania
     /// <summary>
     /// Bomb the player places and detonates. While idle it turns pearls' target rotation toward or
     /// away from itself; once exploded it grows a blast ring that pushes pearls outward, or pulls
-    /// type 21 pearls inward, and leaves scorch marks that fade over later blasts.
+    /// reverse pearls inward, and leaves scorch marks that fade over later blasts.
     /// </summary>
     public class Bomb : Obj
     {
@@ -60,7 +60,7 @@ namespace PearlMania
         private float pulseSoundTimer, pulseSoundTime;
 
         // Bomb star particles
-        private BombStarParticle bombStar, bombStar1;
+        private BombStarParticle bombStar, bombCircle;
 
         public Bomb(XNA2dCamera Camera)
         {
@@ -93,15 +93,15 @@ namespace PearlMania
             pulseSoundTime = 1;
 
             bombStar = new BombStarParticle(1);
-            bombStar1 = new BombStarParticle(1);
+            bombCircle = new BombStarParticle(1);
 
             bombStar.SetTexture(GameData.bombStar, 1);
-            bombStar1.SetTexture(GameData.bombCircle, 1);
+            bombCircle.SetTexture(GameData.bombCircle, 1);
 
             // Particle systems are registered as game components, so each call to Initialize adds
             // another pair to the game.
             EngineResources.game.Components.Add(bombStar);
-            EngineResources.game.Components.Add(bombStar1);
+            EngineResources.game.Components.Add(bombCircle);
         }
         /// <summary>
         /// Re-arms the bomb for the next shot. It resets the draw values, starts with the full
@@ -128,7 +128,7 @@ namespace PearlMania
             bombAlpha = 255;
 
             // bomb active
-            this.objType = 20;
+            this.objType = (int)ObjectType.bomb;
 
             // set active
             active = true;
@@ -230,7 +230,7 @@ namespace PearlMania
 
                     // add the bomb star particles
                     bombStar.AddParticles(position, 100);
-                    bombStar1.AddParticles(position, 100);
+                    bombCircle.AddParticles(position, 100);
 
                     // decisions for the current number of bomb marks
                     for (int i = 0; i < bombMarks.Count; i++)
@@ -382,9 +382,9 @@ namespace PearlMania
 
                         // Apply the force upwards
                         Vector2 direction = Vector2.Normalize(position - pearlManager.Pearls[i].GetPosition());
-                        // Type 21 pearls are pulled toward the bomb, and all others are pushed
+                        // Reverse pearls are pulled toward the bomb, and all others are pushed
                         // away.
-                        if (pearlManager.Pearls[i].ObjType == 21)
+                        if (pearlManager.Pearls[i].ObjType == (int)ObjectType.reversePearl)
                         {
                             pearlManager.Pearls[i]._circleBody.ApplyForce(direction * (pushIntensity));
                         }
@@ -421,8 +421,8 @@ namespace PearlMania
             }
         }
         /// <summary>
-        /// Before detonation, turns each pearl toward its expected push direction, flipped for type
-        /// 21, and fades the guide rings in.
+        /// Before detonation, turns each pearl toward its expected push direction, flipped for reverse
+        /// pearls, and fades the guide rings in.
         /// </summary>
         private void GetTargetAngle()
         {
@@ -441,14 +441,14 @@ namespace PearlMania
                 // direction towards the bomb
                 Vector2 direction = Vector2.Normalize(position - pearlManager.Pearls[i].GetPosition());
 
-                Vector2 v = BallPhysics.ProcessBounce(direction * pushIntensity, 1, direction);
+                Vector2 guideDirection = BallPhysics.ProcessBounce(direction * pushIntensity, 1, direction);
 
-                if (pearlManager.Pearls[i].ObjType == 21)
+                if (pearlManager.Pearls[i].ObjType == (int)ObjectType.reversePearl)
                 {
-                    v *= -1;
+                    guideDirection *= -1;
                 }
 
-                v.Normalize();
+                guideDirection.Normalize();
 
                 // This will increase and decrease the alpha values of the rings on the pearls
                     // increase or decrease the alpha value of the kid guide 
@@ -464,7 +464,7 @@ namespace PearlMania
                     pearlManager.Pearls[i].GuideAlpha = MathHelper.Clamp(pearlManager.Pearls[i].GuideAlpha, 0f, 255f);
 
                 
-                    pearlManager.Pearls[i].UpdateTargetRotation(v);
+                    pearlManager.Pearls[i].UpdateTargetRotation(guideDirection);
             }
         }
 
@@ -473,7 +473,7 @@ namespace PearlMania
         public void Draw()
         {
             bombStar.Draw(EngineResources.gameTime);
-            bombStar1.Draw(EngineResources.gameTime);
+            bombCircle.Draw(EngineResources.gameTime);
 
             // draw all the markings
             for (int i = 0; i < bombMarks.Count; i++)

@@ -25,8 +25,8 @@ namespace PearlMania
             minInitialSpeed = 40;
             maxInitialSpeed = 600;
 
-            minAcceleration = 00;
-            maxAcceleration = 00;
+            minAcceleration = 0;
+            maxAcceleration = 0;
 
             minLifetime = 1.5f;
             maxLifetime = 3.0f;
@@ -39,8 +39,8 @@ namespace PearlMania
             minNumParticles = 30;
             maxNumParticles = 100;
 
-            minRotationSpeed = -MathHelper.PiOver2/2;
-            maxRotationSpeed = MathHelper.PiOver2/2;
+            minRotationSpeed = -MathHelper.PiOver4;
+            maxRotationSpeed = MathHelper.PiOver4;
 
             spriteBlendMode = Microsoft.Xna.Framework.Graphics.SpriteBlendMode.AlphaBlend;
 
@@ -49,7 +49,7 @@ namespace PearlMania
 
 
         //This method will be used to add particles to the system.
-        public override void AddParticles(Vector2 where, Vector2 dir, int numParticles)
+        public override void AddParticles(Vector2 where, Vector2 endPoint, int numParticles)
         {
             // Stops early once the free queue is empty, so a burst can yield fewer particles than
             // requested and a full pool silently drops new ones.
@@ -57,18 +57,18 @@ namespace PearlMania
             {
                 //grab a particle from the freeParticles queue, and Initialize it.
                 Particle p = freeParticles.Dequeue();
-                InitParticle(p, where, dir);
+                InitParticle(p, where, endPoint);
             }
         }
         /// <summary>
-        /// EndPos is the point the particle heads toward, which the gravity wall sets to its own
+        /// endPoint is the point the particle heads toward, which the gravity wall sets to its own
         /// position.
         /// </summary>
-        protected void InitParticle(Particle p, Vector2 where,Vector2 EndPos)
+        protected void InitParticle(Particle p, Vector2 where,Vector2 endPoint)
         {
             // The end point is set before base initialization so the base sees HasEndPoint already
             // true when it sets up the particle.
-            p.EndPoint = EndPos;
+            p.EndPoint = endPoint;
             p.HasEndPoint = true;
 
             base.InitializeParticle(p, where);

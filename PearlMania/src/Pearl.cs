@@ -288,10 +288,10 @@ namespace PearlMania
         /// <summary>
         /// This is used to make an obj active on the screen
         /// </summary>
-        /// <param name="ObjType">This is the object type that the perl is before it becomes active, by default the object type is perl</param>
-        public void MakeActive(int ObjType)
+        /// <param name="objectType">This is the object type that the perl is before it becomes active, by default the object type is perl</param>
+        public void MakeActive(int objectType)
         {
-            spriteAnimation = new SpriteAnimation(GameData.GetAnimationTexture((ObjectType)ObjType));
+            spriteAnimation = new SpriteAnimation(GameData.GetAnimationTexture((ObjectType)objectType));
 
             dizzyAnimation = new SpriteAnimation(GameData.perl_Dizzy);
 
@@ -302,10 +302,10 @@ namespace PearlMania
             sprite = new Sprite(GameData.perl_Collision_Mask, position);
             sprite.Rotation = 0.0f;
 
-            expressionAnimation = new SpriteAnimation(GameData.GetExpression((ObjectType)ObjType));
+            expressionAnimation = new SpriteAnimation(GameData.GetExpression((ObjectType)objectType));
 
             //Special for metal
-            if (ObjType == (int)ObjectType.reversePearl)
+            if (objectType == (int)ObjectType.reversePearl)
             {
                 // Metal uses the shared metal expression looping on its own. Update does not set
                 // its frame.
@@ -320,7 +320,7 @@ namespace PearlMania
             Dimentions.X -= 54;
             spriteAnimation.Reset();
 
-            objType = ObjType;
+            objType = objectType;
 
             scale = 1.0f;
             mass = 1.0f;
@@ -560,35 +560,35 @@ namespace PearlMania
         /// </summary>
         private void checkBoundaryCollisions()
         {
-            Vector2 tmp = _circleBody.Position;
+            Vector2 clampedPosition = _circleBody.Position;
 
             // The play area runs from -W/2 to W + W/2 on each axis, where W is the viewport size.
             // Dimentions.X / 2 is used as the pearl's half size on both axes.
-            if (tmp.X - (Dimentions.X / 2) < -(EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2))
+            if (clampedPosition.X - (Dimentions.X / 2) < -(EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2))
             {
-                tmp.X = -EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2 + (Dimentions.X / 2);
+                clampedPosition.X = -EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2 + (Dimentions.X / 2);
                 _circleBody.LinearVelocity.X *= -1;
 
                 OnCollision();
             }
-            if (tmp.X + (Dimentions.X / 2) > (EngineResources.graphicsManager.GraphicsDevice.Viewport.Width + (EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2)))
+            if (clampedPosition.X + (Dimentions.X / 2) > (EngineResources.graphicsManager.GraphicsDevice.Viewport.Width + (EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2)))
             {
-                tmp.X = EngineResources.graphicsManager.GraphicsDevice.Viewport.Width + (EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2) - (Dimentions.X / 2);
+                clampedPosition.X = EngineResources.graphicsManager.GraphicsDevice.Viewport.Width + (EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2) - (Dimentions.X / 2);
                 _circleBody.LinearVelocity.X *= -1;
 
                 OnCollision();
             }
 
-            if (tmp.Y - (Dimentions.X / 2) < -(EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2))
+            if (clampedPosition.Y - (Dimentions.X / 2) < -(EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2))
             {
-                tmp.Y = -EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2 + (Dimentions.X / 2);
+                clampedPosition.Y = -EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2 + (Dimentions.X / 2);
                 _circleBody.LinearVelocity.Y *= -1;
 
                 OnCollision();
             }
-            if (tmp.Y + (Dimentions.X / 2) > (EngineResources.graphicsManager.GraphicsDevice.Viewport.Height + (EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2)))
+            if (clampedPosition.Y + (Dimentions.X / 2) > (EngineResources.graphicsManager.GraphicsDevice.Viewport.Height + (EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2)))
             {
-                tmp.Y = EngineResources.graphicsManager.GraphicsDevice.Viewport.Height + (EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2) - (Dimentions.X / 2);
+                clampedPosition.Y = EngineResources.graphicsManager.GraphicsDevice.Viewport.Height + (EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2) - (Dimentions.X / 2);
                 _circleBody.LinearVelocity.Y *= -1;
 
                 OnCollision();
@@ -596,46 +596,46 @@ namespace PearlMania
 
             // The clamped position is written back once, after all four edges are checked. A
             // corner hit therefore flips both velocity parts and calls OnCollision twice.
-            _circleBody.Position = tmp;
+            _circleBody.Position = clampedPosition;
         }
 
         private void checkCreditsBoundaryCollisions()
         {
-            Vector2 tmp = _circleBody.Position;
+            Vector2 clampedPosition = _circleBody.Position;
 
             // In the credits the pearl is kept inside the visible viewport, from 0 to the viewport
             // width and height.
-            if (tmp.X - (Dimentions.X / 2) < 0)
+            if (clampedPosition.X - (Dimentions.X / 2) < 0)
             {
-                tmp.X = (Dimentions.X / 2);
+                clampedPosition.X = (Dimentions.X / 2);
                 _circleBody.LinearVelocity.X *= -1;
 
                 OnCollision();
             }
-            if (tmp.X + (Dimentions.X / 2) > EngineResources.graphicsManager.GraphicsDevice.Viewport.Width)
+            if (clampedPosition.X + (Dimentions.X / 2) > EngineResources.graphicsManager.GraphicsDevice.Viewport.Width)
             {
-                tmp.X = EngineResources.graphicsManager.GraphicsDevice.Viewport.Width - (Dimentions.X / 2);
+                clampedPosition.X = EngineResources.graphicsManager.GraphicsDevice.Viewport.Width - (Dimentions.X / 2);
                 _circleBody.LinearVelocity.X *= -1;
 
                 OnCollision();
             }
 
-            if (tmp.Y - (Dimentions.X / 2) < 0)
+            if (clampedPosition.Y - (Dimentions.X / 2) < 0)
             {
-                tmp.Y = (Dimentions.X / 2);
+                clampedPosition.Y = (Dimentions.X / 2);
                 _circleBody.LinearVelocity.Y *= -1;
 
                 OnCollision();
             }
-            if (tmp.Y + (Dimentions.X / 2) > EngineResources.graphicsManager.GraphicsDevice.Viewport.Height)
+            if (clampedPosition.Y + (Dimentions.X / 2) > EngineResources.graphicsManager.GraphicsDevice.Viewport.Height)
             {
-                tmp.Y = EngineResources.graphicsManager.GraphicsDevice.Viewport.Height - (Dimentions.X / 2);
+                clampedPosition.Y = EngineResources.graphicsManager.GraphicsDevice.Viewport.Height - (Dimentions.X / 2);
                 _circleBody.LinearVelocity.Y *= -1;
 
                 OnCollision();
             }
 
-            _circleBody.Position = tmp;
+            _circleBody.Position = clampedPosition;
         }
 
         /// <summary>
@@ -689,7 +689,7 @@ namespace PearlMania
             // Distance moved this frame is speed times elapsed seconds. For example, 400 units per
             // second over a 16 ms frame gives 6.4 units, so a dot is dropped about every fourth
             // frame.
-            float distanceTravelled = _circleBody.LinearVelocity.Length() * ((float)EngineResources.gameTime.ElapsedGameTime.Milliseconds * 0.001f); //amount of distance travelled per second
+            float distanceTravelled = _circleBody.LinearVelocity.Length() * (EngineResources.gameTime.ElapsedGameTime.Milliseconds * 0.001f); //amount of distance travelled per second
 
             dotDistance += distanceTravelled;
 
@@ -754,7 +754,7 @@ namespace PearlMania
                 // the background size, giving a 0 to 1 texture coordinate. The strength is this
                 // frame's travel / 10 * 0.25, held to 0.1 to 0.25. For example, 6.4 units gives
                 // 0.16.
-                Globals.WarpComponent.AddWarpBubble(new Vector2((_circleBody.Position.X + 642f) / Globals.backgroundPic.Width, (_circleBody.Position.Y + 362f) / Globals.backgroundPic.Height), MathHelper.Clamp(_circleBody.LinearVelocity.Length() * ((float)EngineResources.gameTime.ElapsedGameTime.Milliseconds * 0.001f) / 10f * 0.25f, 0.1f, 0.25f));
+                Globals.WarpComponent.AddWarpBubble(new Vector2((_circleBody.Position.X + 642f) / Globals.backgroundPic.Width, (_circleBody.Position.Y + 362f) / Globals.backgroundPic.Height), MathHelper.Clamp(_circleBody.LinearVelocity.Length() * (EngineResources.gameTime.ElapsedGameTime.Milliseconds * 0.001f) / 10f * 0.25f, 0.1f, 0.25f));
             }
         }
 
@@ -1147,7 +1147,7 @@ namespace PearlMania
                 {
                     // Same bubble position and strength as in OnCollision. It is worked out before
                     // ResetMotionDynamics below, so the pearl's last speed still counts.
-                    Globals.WarpComponent.AddWarpBubble(new Vector2((_circleBody.Position.X + 642f) / Globals.backgroundPic.Width, (_circleBody.Position.Y + 362f) / Globals.backgroundPic.Height), MathHelper.Clamp(_circleBody.LinearVelocity.Length() * ((float)EngineResources.gameTime.ElapsedGameTime.Milliseconds * 0.001f) / 10f * 0.25f, 0.1f, 0.25f));
+                    Globals.WarpComponent.AddWarpBubble(new Vector2((_circleBody.Position.X + 642f) / Globals.backgroundPic.Width, (_circleBody.Position.Y + 362f) / Globals.backgroundPic.Height), MathHelper.Clamp(_circleBody.LinearVelocity.Length() * (EngineResources.gameTime.ElapsedGameTime.Milliseconds * 0.001f) / 10f * 0.25f, 0.1f, 0.25f));
                 }
 
                 _circleBody.ResetMotionDynamics();
@@ -1333,16 +1333,16 @@ namespace PearlMania
                 {
                     bounceAnimation.loop = true;
 
-                    int x = numberOfBounces - 5;
+                    int colourIndex = numberOfBounces - 5;
 
-                    if (x >= 4)
+                    if (colourIndex >= 4)
                     {
-                        x = 4;
+                        colourIndex = 4;
                     }
 
                     Color color = Color.White;
 
-                    switch (x)
+                    switch (colourIndex)
                     {
                         case 0:
                             // Ring colours share shadowAlpha, so they fade out along with the
@@ -1368,7 +1368,7 @@ namespace PearlMania
 
                 spriteAnimation.Draw(_circleBody.Position, Color.White, 0.0f, new Vector2(spriteAnimation.Dimentions.X / 2, spriteAnimation.Dimentions.Y / 2), 1.0f, SpriteEffects.None, 1f);
                 expressionAnimation.Draw(_circleBody.Position, new Color((byte)255, (byte)255, (byte)255, (byte)shadowAlpha), 0.0f, new Vector2(expressionAnimation.Dimentions.X / 2, expressionAnimation.Dimentions.Y / 2), 1.0f, SpriteEffects.None, 1f);
-                dizzyAnimation.Draw(new Vector2(_circleBody.Position.X, _circleBody.Position.Y), new Color((byte)255, (byte)255, (byte)255, (byte)shadowAlpha), 0.0f, new Vector2(dizzyAnimation.Dimentions.X / 2, dizzyAnimation.Dimentions.Y / 2), 1.0f, SpriteEffects.None, 1f);
+                dizzyAnimation.Draw(_circleBody.Position, new Color((byte)255, (byte)255, (byte)255, (byte)shadowAlpha), 0.0f, new Vector2(dizzyAnimation.Dimentions.X / 2, dizzyAnimation.Dimentions.Y / 2), 1.0f, SpriteEffects.None, 1f);
             }
 
             // The countdown text shows only while on a goal and before shattering. Its origin is

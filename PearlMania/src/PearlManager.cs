@@ -158,12 +158,12 @@ namespace PearlMania
                         }
                         else if (SelectedPearl != null && !pearls[i].Equals(SelectedPearl) && pearls[i].Active)
                         {
-                            Pearl selecPearls = (Pearl)SelectedPearl;
+                            Pearl selected = (Pearl)SelectedPearl;
                             // Pushes the selected pearl so it keeps at least 2 units from each
                             // other active pearl.
-                            selecPearls._circleBody.Position = BallPhysics.maintainMinimumDistanceVector2(SelectedPearl, pearls[i], 2);
-                            selecPearls.Position = selecPearls._circleBody.Position;
-                            SelectedPearl = selecPearls;
+                            selected._circleBody.Position = BallPhysics.maintainMinimumDistanceVector2(SelectedPearl, pearls[i], 2);
+                            selected.Position = selected._circleBody.Position;
+                            SelectedPearl = selected;
                         }
                     }                 
                 }
@@ -224,9 +224,9 @@ namespace PearlMania
         {
             for (int i = 0; i < pearls.Count; i++)
             {
-                for (int l = 0; l < pearls.Count; l++)
+                for (int j = 0; j < pearls.Count; j++)
                 {
-                    if (g1.Equals(pearls[i]._circleGeom) && g2.Equals(pearls[l]._circleGeom))
+                    if (g1.Equals(pearls[i]._circleGeom) && g2.Equals(pearls[j]._circleGeom))
                     {
                         pearls[i].OnCollision();
                         pearls[i].PerlCollisions += 1;

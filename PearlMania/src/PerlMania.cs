@@ -41,7 +41,7 @@ namespace PearlMania
         float SparkleTimer;
         float sparkleTime;
 
-        List<Sparkle> sparklePos = new List<Sparkle>();
+        List<Sparkle> sparkles = new List<Sparkle>();
 
         /// <summary>
         /// This is never cleared, so the bonus score is awarded at most once per instance.
@@ -90,9 +90,9 @@ namespace PearlMania
             active = false;
 
             SparkleTimer = 0;
-            // maniaData is not cleared here, unlike sparklePos, so each Initialize adds another
+            // maniaData is not cleared here, unlike sparkles, so each Initialize adds another
             // entry after any existing ones.
-            sparklePos.Clear();
+            sparkles.Clear();
             sparkleTime = 1;
 
             titlePosition = new Vector2(EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2);
@@ -115,8 +115,8 @@ namespace PearlMania
         {
             if (active)
             {
-                timer += (float)EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
-                trailTimer += (float)EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
+                timer += EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
+                trailTimer += EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
 
                 if (timer < StartTime)
                 {
@@ -149,7 +149,7 @@ namespace PearlMania
                 // The sparkle timer starts only after the shake has ended.
                 if (shakeDone && !shakeActive)
                 {
-                    SparkleTimer += (float)EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
+                    SparkleTimer += EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
 
                     if (SparkleTimer > sparkleTime)
                     {
@@ -162,7 +162,7 @@ namespace PearlMania
                 // Index 0 is skipped because it is the live logo rather than a trail copy.
                 for (int i = 1; i < maniaData.Count; i++)
                 {
-                    maniaData[i].lifeTime += (float)EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
+                    maniaData[i].lifeTime += EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
                 }
 
             }
@@ -172,7 +172,7 @@ namespace PearlMania
         {
             if (shakeActive)
             {
-                shakeTimer += (float)EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
+                shakeTimer += EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
 
                 if (shakeTimer <= shakeTime)
                 {
@@ -192,7 +192,7 @@ namespace PearlMania
                     sparkle.spriteAnimation.Reset();
                     sparkle.spriteAnimation.Play = true;
                     sparkle.position = MathUtils.RandomPosition(new Vector2(119, 232), new Vector2(1169, 513));
-                    sparklePos.Add(sparkle);
+                    sparkles.Add(sparkle);
 
                    
                 }
@@ -221,10 +221,10 @@ namespace PearlMania
                         new Color((byte)255, (byte)255, (byte)255, (byte)maniaData[0].alpha), maniaData[0].rotation, new Vector2(GameData.maniaTrail.Width / 2, GameData.maniaTrail.Height / 2),
                         maniaData[0].scale, SpriteEffects.None, 1);
 
-                for (int i = 0; i < sparklePos.Count; i++)
+                for (int i = 0; i < sparkles.Count; i++)
                 {
-                    sparklePos[i].spriteAnimation.Draw(sparklePos[i].position, Color.White, 0,
-                    new Vector2(sparklePos[i].spriteAnimation.Dimentions.X / 2f, sparklePos[i].spriteAnimation.Dimentions.Y / 2f), 1, SpriteEffects.None, 1);
+                    sparkles[i].spriteAnimation.Draw(sparkles[i].position, Color.White, 0,
+                    new Vector2(sparkles[i].spriteAnimation.Dimentions.X / 2f, sparkles[i].spriteAnimation.Dimentions.Y / 2f), 1, SpriteEffects.None, 1);
                 }
             }
         }

@@ -111,7 +111,7 @@ namespace PearlMania
         void InitSaveData()
         {
 
-           List<LevelData> test = EngineResources.content.Load<List<LevelData>>("Xml\\SaveData");
+            EngineResources.content.Load<List<LevelData>>("Xml\\SaveData");
             for (int i = 0; i < saveData.StageData.GetLength(0); i++)
             {
                 for (int j = 0; j < saveData.StageData.GetLength(1); j++)
@@ -329,12 +329,12 @@ namespace PearlMania
                     }
                     // GetNextPearl's index is used directly, so the pearl list must not be empty
                     // when A is pressed.
-                    Pearl temp = pearlManager.Pearls[pearlManager.GetNextPearl()];
+                    Pearl nextPearl = pearlManager.Pearls[pearlManager.GetNextPearl()];
                     // Re-selecting the same pearl gives no sound and does not move the cursor.
-                    if (temp != selectedObject)
+                    if (nextPearl != selectedObject)
                     {
                         Globals.soundManager.PlaySoundWithOverlay(AudioNames.BallSelect);
-                        selectedObject = temp;
+                        selectedObject = nextPearl;
                         GameData.Selection.PlayLoop();
                         pearlManager.SelectedPearl = selectedObject;
                         position = selectedObject.Position;
@@ -548,8 +548,7 @@ namespace PearlMania
                 // (false).
                 if ((input.isButtonPressed(Buttons.A) || input.isKeyPressed(Keys.A)) && paused == true)
                 {
-                    bool button =  pauseMenu.GetResponce();
-                    if ( button == true)
+                    if (pauseMenu.GetResponce())
                     {
                         paused = false;
                         Globals.bloom.Visible = false;
@@ -571,8 +570,7 @@ namespace PearlMania
                 // level select.
                 if (input.isButtonPressed(Buttons.A) || input.isKeyPressed(Keys.A))
                 {
-                    bool rep = comBox.GetResponce();
-                    if (rep == true)
+                    if (comBox.GetResponce())
                     {
                         pauseMenu.Active = true;
                     }
@@ -787,8 +785,8 @@ namespace PearlMania
                     selectedObject.ObjType == (int)ObjectType.purplePearl || selectedObject.ObjType == (int)ObjectType.yellowPearl ||
                     selectedObject.ObjType == (int)ObjectType.reversePearl)
                 {
-                    Pearl temp = (Pearl)selectedObject;
-                    temp._circleBody.Position += time * velocity;
+                    Pearl pearl = (Pearl)selectedObject;
+                    pearl._circleBody.Position += time * velocity;
                     position = selectedObject.Position;
                 }
                 else
@@ -842,13 +840,13 @@ namespace PearlMania
                     selectedObject.ObjType == (int)ObjectType.purplePearl || selectedObject.ObjType == (int)ObjectType.yellowPearl ||
                     selectedObject.ObjType == (int)ObjectType.reversePearl)
                 {
-                    Pearl temp = (Pearl)selectedObject;
-                    if (temp.InsideFloor())
+                    Pearl pearl = (Pearl)selectedObject;
+                    if (pearl.InsideFloor())
                     {
-                        temp._circleBody.Position += time * velocity;
+                        pearl._circleBody.Position += time * velocity;
                         // The physics body is the source of the pearl's position, so the drawn
                         // object follows the body.
-                        selectedObject.Position = temp._circleBody.Position;
+                        selectedObject.Position = pearl._circleBody.Position;
                         position = selectedObject.Position;
                     }
                 }
@@ -865,13 +863,13 @@ namespace PearlMania
         /// <param name="speed"></param>
         void CalculateVelocity(float rotation, float speed)
         {
-            Vector2 temp = Vector2.Zero;
+            Vector2 direction = Vector2.Zero;
             if ( !float.IsNaN(rotation) )
 	        {
-                temp.X = (float)Math.Sin(rotation);
-                temp.Y = -(float)Math.Cos(rotation);
+                direction.X = (float)Math.Sin(rotation);
+                direction.Y = -(float)Math.Cos(rotation);
 	        }
-            velocity += temp * speed;
+            velocity += direction * speed;
         }
         /// <summary>
         /// The concept unlock is set only when all five listed awards are unlocked. Nothing clears
@@ -893,39 +891,39 @@ namespace PearlMania
         {
             if (selectedObject != null )
             {
-                Vector2 vector = selectedObject.Position;
+                Vector2 clampedPosition = selectedObject.Position;
                 // The test uses next frame's predicted position, but the clamp writes the current
                 // position, so an object stops at the edge before crossing it.
-                if ((vector + time * velocity).X - selectedObject.Dimentions.X / 2 < 374)
+                if ((clampedPosition + time * velocity).X - selectedObject.Dimentions.X / 2 < 374)
                 {
-                    vector.X = 374 + selectedObject.Dimentions.X / 2;
-                    selectedObject.Position = vector;
-                    position = vector;
+                    clampedPosition.X = 374 + selectedObject.Dimentions.X / 2;
+                    selectedObject.Position = clampedPosition;
+                    position = clampedPosition;
                 }
-                if ((vector + time * velocity).X + selectedObject.Dimentions.X / 2 > 930)
+                if ((clampedPosition + time * velocity).X + selectedObject.Dimentions.X / 2 > 930)
                 {
-                    vector.X = 930 - selectedObject.Dimentions.X / 2;
-                    selectedObject.Position = vector;
-                    position = vector;
+                    clampedPosition.X = 930 - selectedObject.Dimentions.X / 2;
+                    selectedObject.Position = clampedPosition;
+                    position = clampedPosition;
                 }
-                if ((vector + time * velocity).Y - selectedObject.Dimentions.Y / 2 < 60)
+                if ((clampedPosition + time * velocity).Y - selectedObject.Dimentions.Y / 2 < 60)
                 {
-                    vector.Y = 60 + selectedObject.Dimentions.Y / 2;
-                    selectedObject.Position = vector;
-                    position = vector;
+                    clampedPosition.Y = 60 + selectedObject.Dimentions.Y / 2;
+                    selectedObject.Position = clampedPosition;
+                    position = clampedPosition;
                 }
-                if ((vector + time * velocity).Y + selectedObject.Dimentions.Y / 2 > 665)
+                if ((clampedPosition + time * velocity).Y + selectedObject.Dimentions.Y / 2 > 665)
                 {
-                    vector.Y = 665 - selectedObject.Dimentions.Y / 2;
-                    selectedObject.Position = vector;
-                    position = vector;
+                    clampedPosition.Y = 665 - selectedObject.Dimentions.Y / 2;
+                    selectedObject.Position = clampedPosition;
+                    position = clampedPosition;
                 }
                 if ( selectedObject.ObjType == (int)ObjectType.bluePearl || selectedObject.ObjType == (int)ObjectType.greenPearl ||
                          selectedObject.ObjType == (int)ObjectType.purplePearl || selectedObject.ObjType == (int)ObjectType.yellowPearl||
                          selectedObject.ObjType == (int)ObjectType.reversePearl)
                 {
-                    Pearl temp = (Pearl)selectedObject;
-                    temp._circleBody.Position = vector;
+                    Pearl pearl = (Pearl)selectedObject;
+                    pearl._circleBody.Position = clampedPosition;
                 }
             }
         }
