@@ -93,7 +93,6 @@ namespace PearlMania
                             if (distanceTo <= 150 && CheckObjectType(pearls[i]) && !pearls[i].InsideFloor())
                             {
                                 Vector2 direction =  position - pearls[i]._circleBody.Position;
-                                float length = direction.Length();
                                 direction.Normalize();
                                 gravParticle.AddParticles(pearls[i]._circleBody.Position, position, 2);
                                 // The force on the pearl is the unit direction times 300 (0.03 *

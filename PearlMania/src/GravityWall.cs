@@ -84,9 +84,9 @@ namespace PearlMania
                     
                     for (int g = 0; g < levelManager.levelObjects.Count; g++)
                     {
-                        // Object types 4 through 7 count as goals here.
-                        if (levelManager.levelObjects[g].ObjType >= 4 &&
-                            levelManager.levelObjects[g].ObjType <= 7)
+                        // The four finish types count as goals here.
+                        if (levelManager.levelObjects[g].ObjType >= (int)ObjectType.greenFinish &&
+                            levelManager.levelObjects[g].ObjType <= (int)ObjectType.blueFinish)
                         {
                             if ((levelManager.levelObjects[g].Position - pearls[i].Position).Length() < pearls[i].DistanceToGoal)
                             {
@@ -113,9 +113,9 @@ namespace PearlMania
 
                         // Force falls off with squared distance; at 100 units it is 13720 / 10000
                         // * 10000, about 13720 along dir.
-                        float forceDot = Vector2.DistanceSquared(this.position, pearls[i].Position);
+                        float distanceSquared = Vector2.DistanceSquared(this.position, pearls[i].Position);
 
-                        pearls[i]._circleBody.ApplyForce(13720f / forceDot * dir * 10000f);
+                        pearls[i]._circleBody.ApplyForce(13720f / distanceSquared * dir * 10000f);
 
                         pearls[i].GravityPull = true;
                         // The animation speeds up as the pearl gets closer: 250 units away gives

@@ -37,9 +37,9 @@ namespace PearlMania
             saveDataThread.gameTitle = GameTitle;
             saveDataThread.gameFile = GameFile;
             saveDataThread.threadIsAlive = true;
-            ThreadStart thread = new ThreadStart(saveDataThread.PlayerSaveDataThread);
+            ThreadStart threadStart = new ThreadStart(saveDataThread.PlayerSaveDataThread);
             threads.Add(saveDataThread);
-            threads[threads.Count - 1].thread = new Thread(thread);
+            threads[threads.Count - 1].thread = new Thread(threadStart);
         }
         public void StartLoadPlayerDataThread(Player Player, string GameTitle, string GameFile)
         {
@@ -49,9 +49,9 @@ namespace PearlMania
             loadDataThread.gameTitle = GameTitle;
             loadDataThread.gameFile = GameFile;
             loadDataThread.threadIsAlive = true;
-            ThreadStart thread = new ThreadStart(loadDataThread.PlayerLoadDataThread);
+            ThreadStart threadStart = new ThreadStart(loadDataThread.PlayerLoadDataThread);
             threads.Add(loadDataThread);
-            threads[threads.Count - 1].thread = new Thread(thread);
+            threads[threads.Count - 1].thread = new Thread(threadStart);
         }
         public override void Update(GameTime gameTime)
         {
@@ -125,8 +125,8 @@ namespace PearlMania
             container.Dispose();
         }
         internal static bool NoSave = false;
-        static float saveTimer = 0;
-        static float saveTime=2;
+        static float noSaveTimer = 0;
+        static float noSaveTime=2;
         /// <summary>
         /// Returns without saving until a device has been chosen; only LoadPlayerData sets the
         /// static device.
@@ -229,9 +229,9 @@ namespace PearlMania
             // Clears any earlier warning and restarts its fade, so a new failure gets the full
             // two-second display.
             MemoryCard.NoSave = false;
-            saveTimer = 0;
-            saveTime = 2;
-            NSAlpha = 0;
+            noSaveTimer = 0;
+            noSaveTime = 2;
+            noSaveAlpha = 0;
             // The player is asked for a device only while none is stored. The choice then stays in
             // the static field for later saves and loads.
             if (storageDevice == null)
@@ -407,7 +407,7 @@ namespace PearlMania
         /// <summary>
         /// Warning opacity, kept between 0 and 255.
         /// </summary>
-        static float NSAlpha = 0;
+        static float noSaveAlpha = 0;
         /// <summary>
         /// Only issues Draw calls, so it must run between the caller's SpriteBatch Begin and End.
         /// </summary>
@@ -417,26 +417,26 @@ namespace PearlMania
             // draw at zero opacity.
             if (MemoryCard.NoSave)
             {
-                // For the first saveTime (2) seconds the warning fades in by 10 per call, then
+                // For the first noSaveTime (2) seconds the warning fades in by 10 per call, then
                 // fades out by 10 per call. The step is per frame: 255 / 10 rounds up to 26
                 // frames, about 0.43 s at 60 frames a second.
-                saveTimer += EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000f;
-                if (saveTimer < saveTime)
+                noSaveTimer += EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                if (noSaveTimer < noSaveTime)
                 {
-                    NSAlpha += 10;
-                    if (NSAlpha > 255)
-                        NSAlpha = 255;
+                    noSaveAlpha += 10;
+                    if (noSaveAlpha > 255)
+                        noSaveAlpha = 255;
                 }
                 else
                 {
-                    NSAlpha -= 10;
-                    if (NSAlpha < 0)
-                        NSAlpha = 0;
+                    noSaveAlpha -= 10;
+                    if (noSaveAlpha < 0)
+                        noSaveAlpha = 0;
                 }
                 // The backdrop uses half the warning's opacity, at most 127.
-                EngineResources.spriteBatch.Draw(GameData.blankTexture, new Rectangle(0, 0, EngineResources.graphicsManager.GraphicsDevice.Viewport.Width, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height), new Color((byte)0, (byte)0, (byte)0, (byte)(NSAlpha * .5f)));
+                EngineResources.spriteBatch.Draw(GameData.blankTexture, new Rectangle(0, 0, EngineResources.graphicsManager.GraphicsDevice.Viewport.Width, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height), new Color((byte)0, (byte)0, (byte)0, (byte)(noSaveAlpha * .5f)));
                 // With the origin at the texture's centre, the image is centred in the viewport.
-                EngineResources.spriteBatch.Draw(GameData.noSave, new Vector2(EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2), null, new Color((byte)255, (byte)255, (byte)255, (byte)NSAlpha), 0, new Vector2(GameData.noSave.Width / 2, GameData.noSave.Height / 2),1, SpriteEffects.None, 1);
+                EngineResources.spriteBatch.Draw(GameData.noSave, new Vector2(EngineResources.graphicsManager.GraphicsDevice.Viewport.Width / 2, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2), null, new Color((byte)255, (byte)255, (byte)255, (byte)noSaveAlpha), 0, new Vector2(GameData.noSave.Width / 2, GameData.noSave.Height / 2),1, SpriteEffects.None, 1);
             }
 
         }

@@ -28,11 +28,11 @@ namespace PearlMania
             _physicsSimulator = physicsSimulator;
         }
 
-        public PhysicsProcessor(PhysicsSimulator physicsSimulator,PearlManager Perls, LevelManager LevelObject, Player Player)
+        public PhysicsProcessor(PhysicsSimulator physicsSimulator,PearlManager pearlManager, LevelManager levelManager, Player Player)
         {
             _physicsSimulator = physicsSimulator;
-            perlMan = Perls;
-            levelMan = LevelObject;
+            perlMan = pearlManager;
+            levelMan = levelManager;
             player = Player;
         }
 

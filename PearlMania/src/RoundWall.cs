@@ -7,7 +7,7 @@ using Microsoft.Xna.Framework.Graphics;
 namespace PearlMania
 {
     /// <summary>
-    /// Circular wall that bounces pearls; concrete through glass types use a stronger dampening
+    /// Circular wall that bounces pearls; the ultrabounce round walls use a stronger dampening
     /// factor and a bounce animation.
     /// </summary>
     public class RoundWall:LevelObject

@@ -71,7 +71,7 @@ namespace PearlMania
                 case (tutorialState.Selection):
 
                     if (player.SelectedObject != null)
-                        if (player.SelectedObject.ObjType >= 0 && player.SelectedObject.ObjType <= 3)
+                        if (player.SelectedObject.ObjType >= (int)ObjectType.greenPearl && player.SelectedObject.ObjType <= (int)ObjectType.bluePearl)
                         {
                             transitionState = tutorialState.movement;
                         }

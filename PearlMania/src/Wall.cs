@@ -57,27 +57,27 @@ namespace PearlMania
 
             _rectangleBody = BodyFactory.Instance.CreateRectangleBody(
                             EngineResources.physicSimulator,
-                            (float)sprite.texture.Width,
-                            (float)sprite.texture.Height, 1);
+                            sprite.texture.Width,
+                            sprite.texture.Height, 1);
             _rectangleBody.Position = position;
             _rectangleBody.IsStatic = true;
-            _rectangleBody.Rotation = MathHelper.ToRadians((float)rotation);
+            _rectangleBody.Rotation = MathHelper.ToRadians(rotation);
 
             _rectangleGeom = GeomFactory.Instance.CreateRectangleGeom(
                             EngineResources.physicSimulator,
                             _rectangleBody,
-                            (float)sprite.texture.Width,
-                            (float)sprite.texture.Height,
+                            sprite.texture.Width,
+                            sprite.texture.Height,
                             0);
             _rectangleGeom.CollisionCategories = CollisionCategory.Cat2;
             _rectangleGeom.OnCollision += new CollisionEventHandler(OnCollision);
 
             // Restitution is 1.0 on both branches, so every wall keeps the full speed of a bounce;
-            // only types 11 to 13 get a bounce animation.
-            if (objType >= 11 && objType <= 13)
+            // only the ultrabounce walls get a bounce animation.
+            if (objType >= (int)ObjectType.wall_ultrabounce_S && objType <= (int)ObjectType.wall_ultrabounce_L)
             {
                 _rectangleGeom.RestitutionCoefficient = 1.0f;
-                bounceAnimation = new SpriteAnimation(GameData.GetUltraBouceAnim((ObjectType)(objType)));
+                bounceAnimation = new SpriteAnimation(GameData.GetUltraBouceAnim((ObjectType)objType));
             }
 
             else
@@ -133,7 +133,7 @@ namespace PearlMania
                         Pearls[i].WallCollisions++;
                         // A boosting wall adds 5 to the pearl's TempScore on every contact
                         // callback, not once per bounce.
-                        if (objType >= 11 && objType <= 13)
+                        if (objType >= (int)ObjectType.wall_ultrabounce_S && objType <= (int)ObjectType.wall_ultrabounce_L)
                         {
                             Pearls[i].TempScore += 5;
                         }
@@ -141,21 +141,21 @@ namespace PearlMania
                         BounceAnim();
                     }
 
-                    if ((objType >= 11 && objType <= 13) && (g2.Equals(Pearls[i]._circleGeom)))
+                    if ((objType >= (int)ObjectType.wall_ultrabounce_S && objType <= (int)ObjectType.wall_ultrabounce_L) && (g2.Equals(Pearls[i]._circleGeom)))
                     {
                         // Normalizing a zero velocity gives NaN components, which the next check
                         // catches.
-                        Vector2 Force = Vector2.Normalize(Pearls[i]._circleBody.LinearVelocity);
+                        Vector2 direction = Vector2.Normalize(Pearls[i]._circleBody.LinearVelocity);
 
                         // Returning false here ends the loop early, so later pearls in the list
                         // are not handled for this contact.
-                        if (float.IsNaN(Force.X) || float.IsNaN(Force.Y))
+                        if (float.IsNaN(direction.X) || float.IsNaN(direction.Y))
                             return false;
 
                         // Motion is cleared first so the fixed force of 150000 sets the new speed
                         // along the incoming direction instead of adding to the old velocity.
                         Pearls[i]._circleBody.ResetMotionDynamics();
-                        Pearls[i]._circleBody.ApplyForce(150000f * Force);
+                        Pearls[i]._circleBody.ApplyForce(150000f * direction);
 
                     }
                 }
@@ -179,9 +179,9 @@ namespace PearlMania
 
             // The shadow is centred on its own size and turned like the wall, so it lines up with
             // the sprite drawn by the base class.
-            EngineResources.spriteBatch.Draw(GameData.GetWallShadow((ObjectType)(objType)), Position,
+            EngineResources.spriteBatch.Draw(GameData.GetWallShadow((ObjectType)objType), Position,
                  null, Color.White, MathHelper.ToRadians(rotation),
-                new Vector2(GameData.GetWallShadow((ObjectType)(objType)).Width / 2, GameData.GetWallShadow((ObjectType)(objType)).Height / 2), 1, SpriteEffects.None, 1);
+                new Vector2(GameData.GetWallShadow((ObjectType)objType).Width / 2, GameData.GetWallShadow((ObjectType)objType).Height / 2), 1, SpriteEffects.None, 1);
             
             base.Draw();
         }
