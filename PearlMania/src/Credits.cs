@@ -137,7 +137,7 @@ namespace PearlMania
             {
                 // Milliseconds is only the millisecond part of ElapsedGameTime, so a frame longer
                 // than one second adds less than it should. At 60 fps each frame adds about 0.016.
-                creditTimer += ((float)EngineResources.gameTime.ElapsedGameTime.Milliseconds/ 1000.0f);
+                creditTimer += EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
 
                 // The fade starts one second apart per name, but its speed is per frame (2 per
                 // frame). At 60 fps a name takes about 128 frames, roughly 2.1 seconds, to reach

@@ -68,7 +68,7 @@ namespace PearlMania
         float Scale = 1.0f;
         int activeStage = 0;
         int activeRound = 0;
-        int menuOffset = -0;
+        int menuOffset = 0;
         float menuOffsetPercent = 0;
          
         Thread thread;
@@ -211,7 +211,7 @@ namespace PearlMania
                 Globals.trialMode.Active = true;
             }
 
-            Globals.soundManager.PlaySound("ugly face bounce 04-06-2009");
+            Globals.soundManager.PlaySound(AudioNames.MenuMusic);
 
             GameData.loadingLevelSelect.Reset();
             GameData.loadingLevelSelect.PlayLoop();
@@ -221,9 +221,9 @@ namespace PearlMania
         /// Maps a 0-based stage and round to a flat save data index, e.g. stage 2, round 3 gives
         /// 23. The list therefore needs at least 50 entries.
         /// </summary>
-        private int GetLevelIndex(int i, int p)
+        private int GetLevelIndex(int stage, int round)
         {
-            return i * 10 + p;
+            return stage * 10 + round;
         }
 
         /// <summary>
@@ -707,7 +707,7 @@ namespace PearlMania
                     {
                         // The star cursor sits 40 pixels to the left of the selected round plate.
                         GameData.starCursor.Draw(
-                                    new Vector2(stages[i][j].position.X - ((float)(GetTexture(j).Width) * Scale / 2f) - 40, stages[i][j].position.Y), new Color(255, 255, 255, 255), 0,
+                                    new Vector2(stages[i][j].position.X - (GetTexture(j).Width * Scale / 2f) - 40, stages[i][j].position.Y), new Color(255, 255, 255, 255), 0,
                                     new Vector2(GameData.starCursor.Dimentions.X / 2, GameData.starCursor.Dimentions.Y / 2), .22f, SpriteEffects.None, 1);
 
                     }
@@ -792,23 +792,23 @@ namespace PearlMania
 
                 // The player's stage total is drawn at y = 613 and the target total just below at
                 // y = 645.
-                int measure2 = (int)GameData.perlFont.MeasureString(stageCurrentScores[i]).X;
+                int totalWidth = (int)GameData.perlFont.MeasureString(stageCurrentScores[i]).X;
 
                 EngineResources.spriteBatch.DrawString(GameData.perlFont, 
                                                         stageCurrentScores[i], 
                                                         
                                                         new Vector2(stages[i][0].position.X, 613),
                                                         new Color((byte)0,(byte)0,(byte)0, (byte)stages[i][0].alpha), 0, 
-                                                        new Vector2(measure2 / 2, 75), .2f, SpriteEffects.None, 1);
+                                                        new Vector2(totalWidth / 2, 75), .2f, SpriteEffects.None, 1);
 
-                measure2 = (int)GameData.perlFont.MeasureString(stageTargetScores[i]).X;
+                totalWidth = (int)GameData.perlFont.MeasureString(stageTargetScores[i]).X;
 
                 EngineResources.spriteBatch.DrawString(GameData.perlFont,
                                                         stageTargetScores[i],
 
                                                         new Vector2(stages[i][0].position.X, 645),
                                                         new Color((byte)0, (byte)0, (byte)0, (byte)stages[i][0].alpha), 0,
-                                                        new Vector2(measure2 / 2, 75), .2f, SpriteEffects.None, 1);
+                                                        new Vector2(totalWidth / 2, 75), .2f, SpriteEffects.None, 1);
             }//Draw Level information
             #region Draw Background
             EngineResources.spriteBatch.Draw(LevelTextureBorder, new Vector2(250, 200), null,

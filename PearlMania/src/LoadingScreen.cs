@@ -39,7 +39,7 @@ namespace PearlMania
 
         Vector2 backgroundPosition;
 
-        float tempPercent = 0;
+        float loadedFraction = 0;
 
         float tempSize = 0;
 
@@ -95,7 +95,7 @@ namespace PearlMania
                 "Content\\Audio\\Sound Bank.xsb",
                 "Content\\Audio\\Wave Bank.xwb");
 
-            ((IList<IGameComponent>)EngineResources.game.Components).Add(Globals.soundManager);
+            EngineResources.game.Components.Add(Globals.soundManager);
 
             Globals.soundManager.AddSound("pulse 1");
             Globals.soundManager.AddSound("zoom out b");
@@ -144,7 +144,7 @@ namespace PearlMania
             perlPosition = perlStartPosition = new Vector2(438, 330);
             perlEndPosition = new Vector2(838, 496);
 
-            tempPercent = 0;
+            loadedFraction = 0;
             tempSize = 0;
             // With loadingTime at 0, the screen leaves on the first update after progress reaches
             // 100%.
@@ -206,7 +206,7 @@ namespace PearlMania
             {
                 // Whole milliseconds are used, so any fraction of a millisecond in each frame is
                 // dropped.
-                splashTimer += (float)EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
+                splashTimer += EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
 
                 if (splashTimer > 3)
                 {
@@ -224,13 +224,13 @@ namespace PearlMania
                     Loading.LoadGameAssets();
 
                     Loading.UpdateLoad();
-                    tempPercent = (float)Globals.amountLoaded / (float)Globals.amountToLoad;
+                    loadedFraction = (float)Globals.amountLoaded / Globals.amountToLoad;
 
 
                     tempSize = 0;
 
                     // The target point moves with progress. At 50% it is (638, 413).
-                    targetPosition = Vector2.Lerp(perlStartPosition, perlEndPosition, tempPercent);
+                    targetPosition = Vector2.Lerp(perlStartPosition, perlEndPosition, loadedFraction);
                     float angleTo = MathHelper.ToDegrees(Geometry.GetAngleBetweenVectors(perlPosition, targetPosition));
                     float distanceTo = (targetPosition - perlPosition).Length();
 
@@ -247,9 +247,9 @@ namespace PearlMania
 
                     }
 
-                    if (tempPercent >= 1)
+                    if (loadedFraction >= 1)
                     {
-                        loadingTimer += (float)EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
+                        loadingTimer += EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
 
                         if (loadingTimer > loadingTime)
                         {
@@ -308,9 +308,9 @@ namespace PearlMania
                 
                 // The percentage text is centred horizontally by using half its measured width as
                 // the origin.
-                int xCent = (int)GameData.perlFont.MeasureString((int)(tempPercent * 100) + "%").X;
-                EngineResources.spriteBatch.DrawString(GameData.perlFont, (int)(tempPercent * 100) + "%", new Vector2(LoadingPosition.X, LoadingPosition.Y - 500),
-                    Color.White, 0f, new Vector2(xCent/2, 75), 1, SpriteEffects.None, 1);
+                int textWidth = (int)GameData.perlFont.MeasureString((int)(loadedFraction * 100) + "%").X;
+                EngineResources.spriteBatch.DrawString(GameData.perlFont, (int)(loadedFraction * 100) + "%", new Vector2(LoadingPosition.X, LoadingPosition.Y - 500),
+                    Color.White, 0f, new Vector2(textWidth/2, 75), 1, SpriteEffects.None, 1);
 
                 EngineResources.spriteBatch.End();
 

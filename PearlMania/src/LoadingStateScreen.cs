@@ -60,7 +60,7 @@ namespace PearlMania
         GameTime loadStartTime;
         TimeSpan loadAnimationTimer;
 
-        Vector2 TransitionPosition;
+        Vector2 slidePosition;
         Vector2 ControllingScreenPosition;
         Vector2 StartPosition;
 
@@ -290,7 +290,7 @@ namespace PearlMania
             // Index 0 is the bottom of the screen list; once this screen is alone it is this
             // screen's own value. 0 puts the graphic at StartPosition and 1 at x = 1280, whatever
             // the viewport width. With a 400-pixel graphic, 0.25 gives -400 + 1680 × 0.25 = 20.
-            TransitionPosition = Vector2.Lerp(StartPosition,new Vector2(1280,StartPosition.Y), ScreenManager.GetScreens()[0].TransitionPosition);
+            slidePosition = Vector2.Lerp(StartPosition,new Vector2(1280,StartPosition.Y), ScreenManager.GetScreens()[0].TransitionPosition);
 
 
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
@@ -306,14 +306,14 @@ namespace PearlMania
                 // a 1280-wide viewport and X = 440 give -960 to 1320. With a texture, it sits
                 // viewport.Width - 70 pixels left of X, shifted by ControllingScreenPosition.
                 if (TransitionTexture == null)
-                    spriteBatch.Draw(ScreenManager.blankTexture, new Rectangle((int)(TransitionPosition.X - 1400), 0, viewport.Width + 1000, viewport.Height), new Color(0, 0, 0, 255));
+                    spriteBatch.Draw(ScreenManager.blankTexture, new Rectangle((int)(slidePosition.X - 1400), 0, viewport.Width + 1000, viewport.Height), new Color(0, 0, 0, 255));
                 else
-                    spriteBatch.Draw(TransitionTexture,new Vector2((int)(TransitionPosition.X - viewport.Width + 70), 0) + ControllingScreenPosition, new Color(255, 255, 255, 255));
+                    spriteBatch.Draw(TransitionTexture,new Vector2((int)(slidePosition.X - viewport.Width + 70), 0) + ControllingScreenPosition, new Color(255, 255, 255, 255));
                 spriteBatch.End();
                 spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
                 // Drawn 10 pixels right of the lerped position and after the backdrop, so it lies
                 // on top of it.
-                spriteBatch.Draw(GameData.transition, new Vector2(TransitionPosition.X + 10, TransitionPosition.Y), Color.White);
+                spriteBatch.Draw(GameData.transition, new Vector2(slidePosition.X + 10, slidePosition.Y), Color.White);
                 spriteBatch.End();
             }
 
@@ -322,7 +322,6 @@ namespace PearlMania
             // instantly.
             if (loadingIsSlow)
             {
-                SpriteFont font = ScreenManager.Font;
                 string message = "Loading";
                 // Center the text in the viewport.
                

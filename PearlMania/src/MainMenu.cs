@@ -269,7 +269,7 @@ namespace PearlMania
                         {
                             float Amount = (timer - time) / (1f);
                             Amount = MathHelper.Clamp(Amount, 0, 1);
-                            titleAlpha = MathHelper.Lerp((float)255, 0, Amount);
+                            titleAlpha = MathHelper.Lerp(255f, 0, Amount);
                             // The player is controlled only after the title has fully faded.
                             if (timer - time > 1.0f)
                                 player.UpdateMainMenu();
@@ -306,7 +306,7 @@ namespace PearlMania
                     // Lengthens the transition for the move to the credits screen.
                     base.TransitionOnTime=TimeSpan.FromSeconds(2.0f);
                     Exiting = true;
-                    Globals.soundManager.StopSound("ugly face bounce 04-06-2009",Microsoft.Xna.Framework.Audio.AudioStopOptions.AsAuthored);
+                    Globals.soundManager.StopSound(AudioNames.MenuMusic,Microsoft.Xna.Framework.Audio.AudioStopOptions.AsAuthored);
                     Globals.isCreditsOn = true;
                     LoadingStateScreen.Load(ScreenManager, false, true, null, GameData.mainMenuBackGround, new Vector2(-642, -362), new Credits());
                 }

@@ -157,13 +157,13 @@ namespace PearlMania
                         if (Globals.randomOn == true)
                         {
                             
-                                 LoadingStateScreen.Load(ScreenManager, false, false, null, GameData.floor_xtra_copy, new Vector2(-642, -362), mycam, new SplashEngine.GameScreen[] { new MainMenu() });
+                                 LoadingStateScreen.Load(ScreenManager, false, false, null, GameData.floor_xtra_copy, new Vector2(-642, -362), mycam, new MainMenu());
                             
                         }
                         else
                         {
                             
-                                 LoadingStateScreen.Load(ScreenManager, false, false, null, GameData.mainMenuBackGround, new Vector2(-642, -362), mycam, new SplashEngine.GameScreen[] { new MainMenu() });
+                                 LoadingStateScreen.Load(ScreenManager, false, false, null, GameData.mainMenuBackGround, new Vector2(-642, -362), mycam, new MainMenu());
                             
                         }
                     }
@@ -211,7 +211,7 @@ namespace PearlMania
                         {
                             Globals.soundManager.PlaySoundWithOverlay(AudioNames.PageTurn);
                         }
-                        conceptIndex = (int)MathHelper.Clamp(conceptIndex, 0, 5);
+                        conceptIndex = MathHelper.Clamp(conceptIndex, 0, 5);
                     }
                     if (ProfileSignIn.Players[0].Input.isButtonPressed(Buttons.RightShoulder) || ProfileSignIn.Players[0].Input.isKeyPressed(Keys.Right))
                     {
@@ -220,7 +220,7 @@ namespace PearlMania
                         {
                             Globals.soundManager.PlaySoundWithOverlay(AudioNames.PageTurn);
                         }
-                        conceptIndex = (int)MathHelper.Clamp(conceptIndex, 0, 5);
+                        conceptIndex = MathHelper.Clamp(conceptIndex, 0, 5);
                     }
 
                     // The book is closed on B but not on Back, unlike leaving the menu.

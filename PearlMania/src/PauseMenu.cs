@@ -42,14 +42,14 @@ namespace PearlMania
                 {
                     index--;
                     if (index < 0)
-                        index = 1;
+                        index = (int)MenuButtonIndex.Yes;
                 }
 
                 if ((input.ThumbSticks.Left.X == 0) && (input.PreviousState.ThumbSticks.Left.X > 0) ||input.isKeyPressed(Microsoft.Xna.Framework.Input.Keys.Right))
                 {
                     index++;
-                    if (index > 1)
-                        index = 0;
+                    if (index > (int)MenuButtonIndex.Yes)
+                        index = (int)MenuButtonIndex.No;
 
                 }
             }
@@ -72,10 +72,10 @@ namespace PearlMania
         {
             switch (index)
             {
-                case 0: active = false;
+                case (int)MenuButtonIndex.No: active = false;
                     return false;
                    
-                case 1: active = false;
+                case (int)MenuButtonIndex.Yes: active = false;
                     return true;
 
                 default:
@@ -89,16 +89,16 @@ namespace PearlMania
         {
             switch (index)
             {
-                case 0: return noPosition;
+                case (int)MenuButtonIndex.No: return noPosition;
 
-                case 1: return yesPosition;
+                case (int)MenuButtonIndex.Yes: return yesPosition;
 
                 default: return Vector2.Zero;
             }
         }
         public void Draw()
         {
-            EngineResources.spriteBatch.Draw(GameData.pauseScreen,new Vector2(EngineResources.graphicsManager.GraphicsDevice.Viewport.Width/2,(float)(EngineResources.graphicsManager.GraphicsDevice.Viewport.Height/2)),null,new Color((byte)255,(byte)255,(byte)255,(byte)alpha),0,new Vector2(GameData.pauseScreen.Width/2,GameData.pauseScreen.Height/2),.25f,SpriteEffects.None,1.0f);
+            EngineResources.spriteBatch.Draw(GameData.pauseScreen,new Vector2(EngineResources.graphicsManager.GraphicsDevice.Viewport.Width/2,EngineResources.graphicsManager.GraphicsDevice.Viewport.Height/2),null,new Color((byte)255,(byte)255,(byte)255,(byte)alpha),0,new Vector2(GameData.pauseScreen.Width/2,GameData.pauseScreen.Height/2),.25f,SpriteEffects.None,1.0f);
             GameData.starCursor.Draw(GetPosition(), new Color((byte)255, (byte)255, (byte)255, (byte)alpha), 0f, new Vector2(GameData.starCursor.Dimentions.X / 2, GameData.starCursor.Dimentions.Y / 2), .66f, SpriteEffects.None, 1f);
         }
     }

@@ -46,7 +46,7 @@ namespace PearlMania
             {
                 input[i] = new Input((PlayerIndex)i, ScreenManager.Game);
             }
-            Globals.soundManager.PlaySound("ugly face bounce 04-06-2009");
+            Globals.soundManager.PlaySound(AudioNames.MenuMusic);
             index = 0;
             timer = 0;
             time = 1;
@@ -62,7 +62,7 @@ namespace PearlMania
 
             Pearl tempPerl = new Pearl();
             tempPerl.Color = Color.TransparentWhite;
-            tempPerl.ObjType = 0;
+            tempPerl.ObjType = (int)ObjectType.greenPearl;
             tempPerl.SpriteAnimation = GameData.GetAnimationTexture(ObjectType.greenPearl);
             tempPerl.ExpressionAnimation = GameData.perl_face_Green;
             // Pearls sit on the vertical centre, 130 pixels apart from x 380 to 900.
@@ -71,7 +71,7 @@ namespace PearlMania
 
             tempPerl = new Pearl();
             tempPerl.Color = Color.TransparentWhite;
-            tempPerl.ObjType = 3;
+            tempPerl.ObjType = (int)ObjectType.bluePearl;
             tempPerl.SpriteAnimation = GameData.GetAnimationTexture(ObjectType.bluePearl);
             tempPerl.ExpressionAnimation = GameData.perl_face_Blue;
             tempPerl.Position = new Vector2(510, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2);
@@ -80,14 +80,14 @@ namespace PearlMania
 
             tempPerl = new Pearl();
             tempPerl.Color = Color.TransparentWhite;
-            tempPerl.ObjType = 2;
+            tempPerl.ObjType = (int)ObjectType.yellowPearl;
             tempPerl.SpriteAnimation = GameData.GetAnimationTexture(ObjectType.yellowPearl);
             tempPerl.ExpressionAnimation = GameData.perl_face_Yellow;
             tempPerl.Position = new Vector2(640, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2);
             titlePerls.Add(tempPerl);
 
             tempPerl = new Pearl();
-            tempPerl.ObjType = 1;
+            tempPerl.ObjType = (int)ObjectType.purplePearl;
             tempPerl.SpriteAnimation = GameData.GetAnimationTexture(ObjectType.purplePearl);
             tempPerl.ExpressionAnimation = GameData.perl_face_Purple;
             tempPerl.Position = new Vector2(770, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2);
@@ -96,7 +96,7 @@ namespace PearlMania
 
             tempPerl = new Pearl();
             tempPerl.Color = Color.TransparentWhite;
-            tempPerl.ObjType = 21;
+            tempPerl.ObjType = (int)ObjectType.reversePearl;
             tempPerl.SpriteAnimation = GameData.GetAnimationTexture(ObjectType.reversePearl);
             tempPerl.ExpressionAnimation = GameData.metal_expression;
             tempPerl.Position = new Vector2(900, EngineResources.graphicsManager.GraphicsDevice.Viewport.Height / 2);
@@ -160,11 +160,11 @@ namespace PearlMania
                     timer += EngineResources.gameTime.ElapsedGameTime.Milliseconds / 1000f;
                 }
 
-                // The title fades over `time` seconds. With time 1 and timer 0.5, i0 is 0.5 and
+                // The title fades over `time` seconds. With time 1 and timer 0.5, fade is 0.5 and
                 // titleAlpha is 127.5, which becomes 127 when cast to byte in Draw.
-                float i0 = timer / time;
-                i0 = MathHelper.Clamp(i0, 0, 1);
-                titleAlpha = MathHelper.Lerp(0, 255, i0);
+                float fade = timer / time;
+                fade = MathHelper.Clamp(fade, 0, 1);
+                titleAlpha = MathHelper.Lerp(0, 255, fade);
                 for (int i = 0; i < input.Length; i++)
                 {
 
@@ -226,13 +226,13 @@ namespace PearlMania
                 switch (i)
                 {
                     case 0:
-                        Globals.soundManager.PlaySoundWithOverlay("bing 1");
+                        Globals.soundManager.PlaySoundWithOverlay(AudioNames.Bing1);
                         break;
                     case 2:
-                        Globals.soundManager.PlaySoundWithOverlay("bang 1");
+                        Globals.soundManager.PlaySoundWithOverlay(AudioNames.Bang1);
                         break;
                     case 4:
-                        Globals.soundManager.PlaySoundWithOverlay("bong 1");
+                        Globals.soundManager.PlaySoundWithOverlay(AudioNames.Bong1);
                         break;
                     // The pearls at indices 1 and 3 appear without a sound of their own.
                     case 1:
