@@ -421,8 +421,8 @@ namespace PearlMania
             }
         }
         /// <summary>
-        /// Before detonation, turns each pearl toward its expected push direction, flipped for reverse
-        /// pearls, and fades the guide rings in.
+        /// Before detonation, turns each pearl toward its expected push direction, flipped for
+        /// reverse pearls, and fades the guide rings in.
         /// </summary>
         private void GetTargetAngle()
         {

@@ -12,7 +12,7 @@ using FarseerGames.FarseerPhysics.Collisions;
 namespace PearlMania
 {
    /// <summary>
-   /// A static rectangular wall that pearls bounce off; object types 11 to 13 are boosting walls
+   /// A static rectangular wall that pearls bounce off; the ultrabounce walls are boosting walls
    /// that replay an animation, add score and relaunch the pearl.
    /// </summary>
    public class Wall : LevelObject
